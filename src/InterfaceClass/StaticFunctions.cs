@@ -1,0 +1,82 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace InterfaceClass
+{
+    public static class StaticFunctions
+    {
+        /// <summary>
+        /// 从Resources资源文件夹里获取一个Sprite实例
+        /// </summary>
+        public static Sprite getSpriteInResources(string url)
+        {
+            var temp = (Texture2D)Resources.Load(url);
+            var sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(0.5f, 0.5f));
+            return sprite;
+        }
+
+        public static void setInputType(InputField input, string value)
+        {
+            switch (value)
+            {
+                case "DecimalNumber":
+                    input.contentType = InputField.ContentType.DecimalNumber;
+                    input.keyboardType = TouchScreenKeyboardType.NumbersAndPunctuation;
+                    break;
+                case "IntegerNumber":
+                    input.contentType = InputField.ContentType.IntegerNumber;
+                    input.keyboardType = TouchScreenKeyboardType.NumberPad;
+                    break;
+                default:
+                    input.contentType = InputField.ContentType.Standard;
+                    input.keyboardType = TouchScreenKeyboardType.Default;
+                    break;
+            }
+        }
+
+        public static void setGameInputLb1Content(GameItem item,string value)
+        {
+            var item11 = item as GameInput1;
+            if (item11 != null)
+            {
+                item11.label1.text = value;
+            }
+            var item12 = item as GameInput2;
+            if (item12 != null)
+            {
+                item12.label1.text = value;
+            }
+            var item13 = item as GameInput3;
+            if (item13 != null)
+            {
+                item13.label1.text = value;
+            }
+        }
+
+        public static Sprite convertBytesToSprite(string url,ImageStyle imageStyle)
+        {
+            var temp = Resources.Load(url) as TextAsset;
+            Texture2D texture=null;
+            switch (imageStyle)
+            {
+                case ImageStyle.GameImage1:
+                    texture = new Texture2D(1060, 869);
+                    break;
+                case ImageStyle.GameImage2:
+                    texture = new Texture2D(1060, 1304);
+                    break;
+                case ImageStyle.GameImage3:
+                    texture = new Texture2D(1060, 1736);
+                    break;
+                case ImageStyle.HelpImage:
+                    texture = new Texture2D(635, 700);
+                    break;
+                default:
+                    break;
+            }
+            texture.LoadImage(temp.bytes);
+            var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            return sprite;
+        }
+    }
+}
