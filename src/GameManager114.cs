@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using CalcuSheet;    //引用剪扭计算参数设计文件
 using DG.Tweening;
 using System.Text;
 using System.Xml;
