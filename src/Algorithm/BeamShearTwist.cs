@@ -594,9 +594,7 @@ namespace Algorithm
             if (caseJudge != CalculationType.UnderReinforcedBeam)
             {
                 resultOut[4] = "验算截面最大承载力：\n";
-                // Divides T by 1000 rather than 1e6, so this comparison can disagree with the
-                // caseJudge set in calculation().
-                if ((V / 1000) / b / h0 + (T / 1000) / 0.8 / Wt <= k * beta_c * fc)
+                if ((V / 1000) / b / h0 + T / 1e6 / 0.8 / Wt <= k * beta_c * fc)
                 {
                     resultOut[4] += "V/(b×h0)+T/(0.8×Wt)≤" + Math.Round(k, MathTools.Decimal) + "βc×fc\n满足条件";
                 }

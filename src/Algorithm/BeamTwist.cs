@@ -339,9 +339,8 @@ namespace Algorithm
             else
             {
                 this.caseJudge = CalculationType.UnderReinforcedBeam;
-                // Under-reinforced capacity is taken from concrete alone with factor 0.75; the
-                // displayed formula text shows 0.7.
-                this.Ta = 0.75 * this.ft * this.Wt;
+                // Under-reinforced capacity is taken from concrete alone, 0.7·ft·Wt.
+                this.Ta = 0.7 * this.ft * this.Wt;
                 this.Ta /= 1000000;
             }
 

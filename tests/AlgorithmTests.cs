@@ -1,0 +1,193 @@
+using Algorithm;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// 计算类(Algorithm)测试, 数值均按GB 50010-2010公式手算核对
+	/// </summary>
+	[Collection("Static")]
+	public class AlgorithmTests
+	{
+		public AlgorithmTests()
+		{
+			// 输出文字按两位小数取整
+			MathTools.Decimal = 2;
+		}
+
+		#region 板
+		[Fact]
+		public void SlabDesign_GivesTensionSteelForMoment()
+		{
+			var slab = new SlabDesign { b = 1000, h = 120, a = 20, M = 10 };
+			slab.setConcreteParameter = ConcreteType.C30;
+			slab.setSteelBarParameter = SteelBarType.HRB335;
+			slab.calculation();
+
+			// x = h0 - √(h0² - 2M/(α1·fc·b)) = 7.256 mm, As = α1·fc·b·x/fy
+			Assert.Equal(345.88, slab.As, 0.005);
+			Assert.Equal("受弯纵筋配筋面积：As=345.88mm²", slab.simpleResultOutput()[0]);
+		}
+
+		[Theory]
+		// Vc = 0.7×1.43×1000×275 = 275.275 kN, Vs = 300×6×π×8²/4×275/150 = 165.876 kN
+		[InlineData(150, 441.15, SlabShear.CalculationType.NormalBeam)]
+		// s = 180 > smax = 150 (h ≤ 300): the stirrups do not count
+		[InlineData(180, 275.275, SlabShear.CalculationType.SShortageBeam)]
+		public void SlabShear_CountsStirrupsOnlyUpToSmax(double s, double expectedV, SlabShear.CalculationType expectedCase)
+		{
+			var slab = new SlabShear { b = 1000, h = 300, a = 25, n = 6, dv = 8, s = s, Asb = 0 };
+			slab.loadJudge = SlabShear.LoadType.DistributedLoad;
+			slab.setConcreteParameter = ConcreteType.C30;
+			slab.setStirrupParameter = SteelBarType.HRB335;
+			slab.setBendUpBarParameter = SteelBarType.HRB335;
+			slab.calculation();
+
+			Assert.Equal(150, slab.s_max);
+			Assert.Equal(expectedCase, slab.caseJudge);
+			Assert.Equal(expectedV, slab.V, 0.005);
+			Assert.Equal("适箍板", slab.simpleResultOutput()[0]);
+		}
+
+		[Theory]
+		// ρ = 0.005 ≥ ρmin: x = fy×As/(α1×fc×b), M = fy×As×(h0 - x/2)
+		[InlineData(500, "适筋板", 10.49, 14.21)]
+		// ρ = 0.001 < ρmin = 0.2145%: cracking moment of the transformed section, n = Es/Ec
+		[InlineData(100, "少筋板", 60.33, 6.13)]
+		public void SlabBending_GivesCapacityByReinforcementClass(double As, string kind, double x, double M)
+		{
+			// fc etc. keep the class defaults (C30 design values, HRB335)
+			var slab = new SlabBending { b = 1000, h = 120, a = 20, As = As };
+			slab.calculation();
+
+			string[] result = slab.simpleResultOutput();
+			Assert.Equal(kind, result[0]);
+			Assert.Equal("极限状态受压区高度为：x=" + x + "mm", result[1]);
+			Assert.Equal("截面受弯极限承载力为：M=" + M + "kN·m", result[3]);
+		}
+		#endregion
+
+		#region 材料表
+		[Theory]
+		[InlineData(1.5, 300, 1.0)]     // l0/b = 5, below 8
+		[InlineData(2.4, 300, 1.0)]     // l0/b = 8
+		[InlineData(3.3, 300, 0.965)]   // l0/b = 11, between 0.98 and 0.95
+		[InlineData(5.1, 300, 0.84)]    // l0/b = 17, between 0.87 and 0.81
+		[InlineData(14.7, 300, 0.20)]   // l0/b = 49, between 0.21 and 0.19
+		[InlineData(15.0, 300, 0.19)]   // l0/b = 50
+		[InlineData(18.0, 300, 0.19)]   // l0/b = 60, past 50
+		public void PhiOfColumn_InterpolatesTable(double L0, double b, double expected)
+		{
+			Assert.Equal(expected, MaterialTable.getPhiOfColumn(L0, b), 1e-9);
+		}
+
+		[Theory]
+		[InlineData(120, 150, 200)]
+		[InlineData(300, 150, 200)]
+		[InlineData(301, 200, 300)]
+		[InlineData(500, 200, 300)]
+		[InlineData(501, 250, 350)]
+		[InlineData(800, 250, 350)]
+		[InlineData(801, 300, 400)]
+		public void SmaxOfBeam_FollowsHeightBands(double h, double whenVAbove, double otherwise)
+		{
+			Assert.Equal(whenVAbove, MaterialTable.getSmaxOfBeam(h, true));
+			Assert.Equal(otherwise, MaterialTable.getSmaxOfBeam(h, false));
+		}
+
+		[Fact]
+		public void UserDefine_GivesC30AndHRB335Values()
+		{
+			var c = ConcreteType.UserDefine;
+			Assert.Equal(14.3, MaterialTable.getFcOfConcrete(c));
+			Assert.Equal(20.1, MaterialTable.getFckOfConcrete(c));
+			Assert.Equal(1.43, MaterialTable.getFtOfConcrete(c));
+			Assert.Equal(3.0e4, MaterialTable.getEcOfConcrete(c));
+			Assert.Equal(1.0, MaterialTable.getAlhpa1OfConcrete(c));
+			Assert.Equal(0.8, MaterialTable.getBeta1OfConcrete(c));
+			Assert.Equal(0.0033, MaterialTable.getE_cuOfConcrete(c));
+			Assert.Equal(1.0, MaterialTable.getBetacOfConcrete(c));
+			Assert.Equal(300, MaterialTable.getFyOfSteelBar(SteelBarType.UserDefine));
+			Assert.Equal(2.0e5, MaterialTable.getEsOfSteelBar(SteelBarType.UserDefine));
+		}
+		#endregion
+
+		#region 柱, 梁
+		[Fact]
+		public void ColumnCompression_CapsOutOfPlaneCapacityByPhi()
+		{
+			ColumnCompression column = NewColumn(2.4);
+			column.calculation();
+			// 大偏心受压, Ncu = 0.9×φ×(fc×A + fy1×As1 + fy2×As2), φ = 1 at l0/b = 8
+			Assert.Equal(903.04, column.N, 0.005);
+			Assert.Equal(2608.74, column.Ncu, 0.005);
+			Assert.Equal("极限承载力为：N=903.04kN", column.simpleResultOutput()[1]);
+
+			column = NewColumn(6.0);
+			column.calculation();
+			// l0/b = 20 gives φ = 0.75
+			Assert.Equal(0.75, column.phi);
+			Assert.Equal(1956.56, column.Ncu, 0.005);
+		}
+
+		private static ColumnCompression NewColumn(double L0)
+		{
+			var column = new ColumnCompression
+			{
+				b = 300, h = 500, a1 = 40, a2 = 40, As1 = 1256, As2 = 1256, L0 = L0, d = 500, e0 = 300
+			};
+			column.setConcreteParameter = ConcreteType.C30;
+			column.setSteelBarParameter2 = SteelBarType.HRB335;
+			column.setSteelBarParameter1 = SteelBarType.HRB335;
+			return column;
+		}
+
+		[Fact]
+		public void SingleReinforcedBeamBending_ProperlyReinforced()
+		{
+			var beam = new SingleReinforcedBeamBending { b = 250, h = 500, a = 35, As = 1256 };
+			beam.calculation();
+
+			// x = 300×1256/(1×14.3×250), M = 300×1256×(465 - x/2)
+			Assert.Equal(SingleReinforcedBeamBending.calculationType.ProperlyReinforcedBeam, beam.caseJudge);
+			Assert.Equal(105.40, beam.x, 0.005);
+			Assert.Equal(155.35, beam.M, 0.005);
+			Assert.Equal("适筋梁", beam.simpleResultOutput()[0]);
+		}
+
+		[Fact]
+		public void BeamTwist_UnderReinforcedTakes07FtWt()
+		{
+			var beam = new BeamTwist { n = 2, dv = 8, s = 200, AstL = 100, b = 250, h = 500, a = 35, bcor = 200, hcor = 450 };
+			beam.setConcreteParameter = ConcreteType.C30;
+			beam.setLongitudianlBarParameter = SteelBarType.HRB335;
+			beam.setStirrupParameter = SteelBarType.HRB335;
+			beam.calculation();
+
+			// ρd = 0.08% < 0.85×ft/fy; Wt = 250²×(3×500 - 250)/6, T = 0.7×1.43×Wt = 13.03 kN·m
+			Assert.Equal(BeamTwist.CalculationType.UnderReinforcedBeam, beam.caseJudge);
+			Assert.Equal(13.034, beam.T, 0.001);
+			Assert.Equal("极限抗扭承载力为：T=13.03kN·m", beam.simpleResultOutput()[1]);
+			Assert.EndsWith("0.7×ft×Wt\n=13.03kN·m", beam.resultOutput()[7]);
+		}
+
+		[Theory]
+		[InlineData(8, 100, false)]
+		// T/(0.8Wt) term is 1000 times larger when T is divided by 1000 only
+		[InlineData(40, 1, false)]
+		[InlineData(40, 0.5, true)]
+		public void BeamShearTwist_SectionCheckTextAgreesWithVerdict(double dv, double s, bool overloaded)
+		{
+			var beam = new BeamShearTwist { n = 2, dv = dv, s = s, AstL = 1000, b = 250, h = 500, a = 35, bcor = 200, hcor = 450 };
+			beam.setConcreteParameter = ConcreteType.C30;
+			beam.setStirrupParameter = SteelBarType.HRB335;
+			beam.setLongitudinalBarParameter = SteelBarType.HRB335;
+			beam.loadJudge = BeamShearTwist.LoadType.DistributedLoad;
+			beam.calculation();
+
+			Assert.Equal(overloaded, beam.simpleResultOutput()[0].StartsWith("配筋强度超过截面最大承载力"));
+			Assert.Equal(overloaded, !beam.resultOutput()[4].EndsWith("满足条件"));
+		}
+		#endregion
+	}
+}
