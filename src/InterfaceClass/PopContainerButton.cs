@@ -1,0 +1,42 @@
+using System.Xml;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace InterfaceClass
+{
+    /// <summary>
+    /// 按钮行(如关于、更多应用、购买)：根物体带 Button，子物体 Label 为标签
+    /// </summary>
+    public class PopContainerButton : PopContainerItem
+    {
+        public PopContainerButton(GameObject gameObject) : base(gameObject)
+        {
+        }
+
+        public Text label
+        {
+            get
+            {
+                return objTransform.Find("Label").GetComponent<Text>();
+            }
+        }
+        public Button button
+        {
+            get
+            {
+                return gameObject.GetComponent<Button>();
+            }
+        }
+
+        public override void setElements(XmlNode node)
+        {
+            label.text = node.Attributes["Label"].Value;
+        }
+
+        public override void addListiner(UnityAction unityAction)
+        {
+            button.onClick.AddListener(unityAction);
+        }
+    }
+}

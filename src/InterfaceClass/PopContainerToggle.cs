@@ -1,0 +1,50 @@
+using System.Xml;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace InterfaceClass
+{
+    /// <summary>
+    /// 开关行(如显示单位)：根物体带 Toggle，子物体 Label 为标签
+    /// </summary>
+    public class PopContainerToggle : PopContainerItem
+    {
+        public PopContainerToggle(GameObject gameObject) : base(gameObject)
+        {
+        }
+
+        public Text label
+        {
+            get
+            {
+                return objTransform.Find("Label").GetComponent<Text>();
+            }
+        }
+        public Toggle toggle
+        {
+            get
+            {
+                return gameObject.GetComponent<Toggle>();
+            }
+        }
+
+        public override void setElements(XmlNode node)
+        {
+            label.text = node.Attributes["Label"].Value;
+        }
+
+        public override void setElement(bool value)
+        {
+            toggle.isOn = value;
+        }
+
+        /// <summary>
+        /// 开关状态改变时调用
+        /// </summary>
+        public override void addListiner(UnityAction<bool> unityAction)
+        {
+            toggle.onValueChanged.AddListener(unityAction);
+        }
+    }
+}
