@@ -590,7 +590,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         resultLb.DOText(tempSb.ToString(), 1, true);
 
         //详细结果
-        rectangleBending.resultOutput();
+        strs = rectangleBending.resultOutput();
 
         tempSb = new StringBuilder(100);
 

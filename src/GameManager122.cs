@@ -219,9 +219,7 @@ public class GameManager122 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 				new AlertContainer ("参数设置成功",false);
 			} else {
 				new AlertContainer ("小数位限制在0~10",true);
-				// This writes to pop item 2, while the decimal input that fired this handler is
-				// pop item 1.
-				popItems [2].setElement (string.Empty + SettingParas.Decimal);
+				popItems [1].setElement (string.Empty + SettingParas.Decimal);
 			}
 		}
 	}

@@ -284,7 +284,7 @@ public class GameManager123 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 				new AlertContainer ("参数设置成功",false);
 			} else {
 				new AlertContainer ("小数位限制在0~10",true);
-				popItems [2].setElement (string.Empty + SettingParas.Decimal);
+				popItems [1].setElement (string.Empty + SettingParas.Decimal);
 			}
 		}
 	}
