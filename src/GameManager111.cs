@@ -294,7 +294,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
                         {
                             isCorrect = false;
                         }
-                        if (!double.TryParse(items[17].value, out dRBB.Es1))
+                        if (!double.TryParse(items[17].value, out _))
                         {
                             isCorrect = false;
                         }
