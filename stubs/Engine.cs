@@ -227,7 +227,6 @@ namespace UnityEngine
             {
                 return;
             }
-            go.awoken = true;
             foreach (var c in go.components.ToList())
             {
                 Wake(c);
@@ -348,11 +347,6 @@ namespace UnityEngine
                     return;
                 }
             }
-        }
-
-        internal static GameObject TapTarget
-        {
-            get { return tapTarget; }
         }
 
         internal static void ScheduleInvoke(MonoBehaviour behaviour, string method, float delay)

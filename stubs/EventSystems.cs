@@ -64,7 +64,7 @@ namespace UnityEngine.EventSystems
         /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
-            for (var t = Engine.TapTarget != null ? Engine.TapTarget.transform : null; t != null; t = t.parent)
+            for (var t = Engine.tapTarget != null ? Engine.tapTarget.transform : null; t != null; t = t.parent)
             {
                 if (t.gameObject.activeInHierarchy)
                 {

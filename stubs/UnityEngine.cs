@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool isTemplate;
-        internal bool awoken;
         bool m_active = true;
 
         public string tag = "Untagged";
@@ -227,11 +226,6 @@ namespace UnityEngine
             set { gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-        }
-
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
@@ -349,11 +343,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
         }
-
-        public static Vector2 zero
-        {
-            get { return new Vector2(0, 0); }
-        }
     }
 
     public struct Vector3
@@ -397,11 +386,6 @@ namespace UnityEngine
         public static Color black
         {
             get { return new Color(0, 0, 0); }
-        }
-
-        public static Color white
-        {
-            get { return new Color(1, 1, 1); }
         }
 
         public static Color red
@@ -485,11 +469,6 @@ namespace UnityEngine
         {
             var result = Engine.LoadResource(path);
             return systemTypeInstance.IsInstanceOfType(result) ? result : null;
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
         }
     }
 
@@ -598,7 +577,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape
     }
 
