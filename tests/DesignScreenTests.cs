@@ -18,13 +18,6 @@ namespace Tests
         const string FarSide = "<size=40>纵筋中心到砼边距离</size><size=30>(远轴力侧)</size>";
         const string NearSide = "<size=40>纵筋中心到砼边距离</size><size=30>(近轴力侧)</size>";
 
-        /// <summary>The text at path when it is on the screen, else null.</summary>
-        static string TextAt(string path)
-        {
-            var go = Player.Find(path);
-            return go != null && go.activeInHierarchy ? go.GetComponent<Text>().text : null;
-        }
-
         static string ShortResult
         {
             get { return TextAt("Canvas/MainContainer/BottomContainer/Label1"); }

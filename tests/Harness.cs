@@ -49,6 +49,13 @@ namespace Tests
             Assert.Null(Player.Execute(command));
         }
 
+        /// <summary>The text at path when it is on the screen, else null.</summary>
+        protected static string TextAt(string path)
+        {
+            var go = Player.Find(path);
+            return go != null && go.activeInHierarchy ? go.GetComponent<UnityEngine.UI.Text>().text : null;
+        }
+
         protected string Screen
         {
             get { return Player.Screen(); }

@@ -19,13 +19,6 @@ namespace Tests
         const string Alert = "Canvas/AlertWindow(Clone)";
         const string FileItem = "Canvas/ProductsContainer/ScrollRect/Content/#0";
 
-        /// <summary>The text at path when it is on the screen, else null.</summary>
-        static string TextAt(string path)
-        {
-            var go = Player.Find(path);
-            return go != null && go.activeInHierarchy ? go.GetComponent<Text>().text : null;
-        }
-
         [Fact]
         public void Settings_ShowUnitsToggleHidesUnitLabelsAndIsRemembered()
         {
