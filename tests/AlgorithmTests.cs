@@ -56,8 +56,10 @@ namespace Tests
 		[InlineData(100, "少筋板", 60.33, 6.13)]
 		public void SlabBending_GivesCapacityByReinforcementClass(double As, string kind, double x, double M)
 		{
-			// fc etc. keep the class defaults (C30 design values, HRB335)
+			// C30 design values (fc = 14.3), HRB335
 			var slab = new SlabBending { b = 1000, h = 120, a = 20, As = As };
+			slab.setConcreteParameter = ConcreteType.C30;
+			slab.setSteelBarParameter = SteelBarType.HRB335;
 			slab.calculation();
 
 			string[] result = slab.simpleResultOutput();
@@ -100,7 +102,6 @@ namespace Tests
 		{
 			var c = ConcreteType.UserDefine;
 			Assert.Equal(14.3, MaterialTable.getFcOfConcrete(c));
-			Assert.Equal(20.1, MaterialTable.getFckOfConcrete(c));
 			Assert.Equal(1.43, MaterialTable.getFtOfConcrete(c));
 			Assert.Equal(3.0e4, MaterialTable.getEcOfConcrete(c));
 			Assert.Equal(1.0, MaterialTable.getAlhpa1OfConcrete(c));

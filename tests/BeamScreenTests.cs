@@ -233,13 +233,26 @@ namespace Tests
         {
             OpenScreen("111");
             Type(5, "1256");
+            Do(Calculate);
+            Assert.Contains(ResultLb + "适筋梁\n    极限状态受压区高度为：x=105.4mm\n", Screen);
             Do(Extend);
 
-            // h0 = 500 - 25; x = 300×1256/(20.1×250) = 75.0; M = 300×1256×(475 - 37.5) = 164.9 kN·m
+            // h0 = 500 - 25; x = 300×1256/(14.3×250) = 105.4; M = 300×1256×(475 - 52.7) = 159.1 kN·m;
+            // ρmax = 0.55×14.3/300 = 2.6%
             string s = Screen;
             Assert.Contains(BigResultLb + "计算截面有效高度：h0\n    =h-a=475 mm\n", s);
-            Assert.Contains("=fy×As×(h0-0.5×x)/γ0\n    =164.9kN·m\n", s);
+            Assert.Contains("=0.8/(1+fy/(0.0033×Es))×α1×fc/fy=2.6%\n", s);
+            Assert.Contains("=fy×As×(h0-0.5×x)/γ0\n    =159.1kN·m\n", s);
             Assert.DoesNotContain(BigResultLb + "适筋梁", s);
+
+            // Double: x = (300×1520 - 300×402)/(14.3×250) = 93.82, M = 197.85 kN·m
+            Do(Extend);
+            Pick(4, 1, new[] { 6 });
+            Type(5, "1520");
+            Do(Calculate);
+            s = Screen;
+            Assert.Contains("x=93.8mm\n", s);
+            Assert.Contains("M=197.9kN·m\n", s);
         }
 
         [Fact]

@@ -234,8 +234,6 @@ namespace Algorithm
             {
                 concreteType = value;
                 this.ft = MaterialTable.getFtOfConcrete(concreteType);
-                // Shear uses fc from getFcOfConcrete, while the bending classes use
-                // getFckOfConcrete.
                 this.fc = MaterialTable.getFcOfConcrete(concreteType);
                 this.betac = MaterialTable.getBetacOfConcrete(concreteType);
             }

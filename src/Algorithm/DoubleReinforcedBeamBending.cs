@@ -202,7 +202,7 @@ namespace Algorithm
                 concreteType = value;
                 // Unlike the single-reinforced class, ft is not set here because this calculation
                 // never uses it.
-                this.fc = MaterialTable.getFckOfConcrete(concreteType);
+                this.fc = MaterialTable.getFcOfConcrete(concreteType);
                 this.Ec = MaterialTable.getEcOfConcrete(concreteType);
                 this.alpha1 = MaterialTable.getAlhpa1OfConcrete(concreteType);
                 this.beta1 = MaterialTable.getBeta1OfConcrete(concreteType);

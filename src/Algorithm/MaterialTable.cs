@@ -8,7 +8,6 @@ namespace Algorithm
 	{
 		// 混凝土参数, 下标为ConcreteType的C15..C80
 		private static readonly double[] fc = { 7.2, 9.6, 11.9, 14.3, 16.7, 19.1, 21.1, 23.1, 25.3, 27.5, 29.7, 31.8, 33.8, 35.9 };
-		private static readonly double[] fck = { 10.0, 13.4, 16.7, 20.1, 23.4, 26.8, 29.6, 32.4, 35.5, 38.5, 41.5, 44.5, 47.4, 50.2 };
 		private static readonly double[] ft = { 0.91, 1.10, 1.27, 1.43, 1.57, 1.71, 1.80, 1.89, 1.96, 2.04, 2.09, 2.14, 2.18, 2.22 };
 		private static readonly double[] Ec = { 2.20e4, 2.55e4, 2.80e4, 3.00e4, 3.15e4, 3.25e4, 3.35e4, 3.45e4, 3.55e4, 3.60e4, 3.65e4, 3.70e4, 3.75e4, 3.80e4 };
 		private static readonly double[] alpha1 = { 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 0.99, 0.98, 0.97, 0.96, 0.95, 0.94 };
@@ -41,14 +40,6 @@ namespace Algorithm
 		public static double getFcOfConcrete(ConcreteType type)
 		{
 			return fc[index(type)];
-		}
-
-		/// <summary>
-		/// 混凝土轴心抗压强度标准值fck
-		/// </summary>
-		public static double getFckOfConcrete(ConcreteType type)
-		{
-			return fck[index(type)];
 		}
 
 		/// <summary>

@@ -172,7 +172,7 @@ namespace Algorithm
                 // Each setter overwrites all derived material constants together, so assigning the
                 // public concreteType field directly leaves fc, ft, Ec, alpha1, beta1 and e_cu at
                 // their old values.
-                this.fc = MaterialTable.getFckOfConcrete(concreteType);
+                this.fc = MaterialTable.getFcOfConcrete(concreteType);
                 this.ft = MaterialTable.getFtOfConcrete(concreteType);
                 this.Ec = MaterialTable.getEcOfConcrete(concreteType);
                 this.alpha1 = MaterialTable.getAlhpa1OfConcrete(concreteType);

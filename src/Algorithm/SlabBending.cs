@@ -27,9 +27,7 @@ namespace Algorithm
             set
             {
                 concreteType = value;
-                // fc takes the characteristic compressive strength here, where the other
-                // calculators take the design value.
-                fc = MaterialTable.getFckOfConcrete(concreteType);
+                fc = MaterialTable.getFcOfConcrete(concreteType);
                 ft = MaterialTable.getFtOfConcrete(concreteType);
                 Ec = MaterialTable.getEcOfConcrete(concreteType);
                 alpha1 = MaterialTable.getAlhpa1OfConcrete(concreteType);
