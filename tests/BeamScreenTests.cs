@@ -256,6 +256,20 @@ namespace Tests
         }
 
         [Fact]
+        public void Issue11_Screen112_CapsVAtTheSectionLimitOverGamma0()
+        {
+            OpenScreen("112");
+            Type(1, "1.1");
+            Type(5, "4");
+            Type(6, "10");
+            Type(7, "140");
+            Do(Calculate);
+
+            // Vcs = 438.6 kN > Vu,max = 0.25×14.3×250×475 = 424.5 kN: V = 424.5/1.1
+            Assert.Contains(ResultLb + "适箍梁\n    受剪极限承载力为：V=385.9kN\n", Screen);
+        }
+
+        [Fact]
         public void Issue_Screen122_OutOfRangeDecimalsResetsTheField()
         {
             OpenScreen("122");

@@ -369,10 +369,8 @@ namespace Algorithm
                 }
             }
 
-            if (this.V > this.Vu_max)
+            if (this.V > this.Vu_max / this.safetyFactor)
             {
-                // The cap divides Vu_max by γ0 again, while V was already divided; both sides are
-                // therefore in the same reduced terms only when γ0 is 1.
                 this.V = this.Vu_max / this.safetyFactor;
             }
         }

@@ -199,9 +199,7 @@ namespace Algorithm
                     V = V / saftyFactor;
                 }
             }
-            // The section limit Vu_max is divided by the safety factor again here, so the capped
-            // value matches the other values of V.
-            if (V > Vu_max)
+            if (V > Vu_max / saftyFactor)
                 V = Vu_max/saftyFactor;
         }
         //计算结果输出
