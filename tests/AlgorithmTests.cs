@@ -173,10 +173,10 @@ namespace Tests
 		}
 
 		[Theory]
-		[InlineData(8, 100, false)]
-		// T/(0.8Wt) term is 1000 times larger when T is divided by 1000 only
-		[InlineData(40, 1, false)]
-		[InlineData(40, 0.5, true)]
+		// V/(b·h0) + T/(0.8·Wt) ≈ 1.0 + 1.1 N/mm² ≤ 0.25·fc = 3.575
+		[InlineData(6, 200, false)]
+		// ≈ 1.9 + 2.4 N/mm² > 3.575
+		[InlineData(8, 100, true)]
 		public void BeamShearTwist_SectionCheckTextAgreesWithVerdict(double dv, double s, bool overloaded)
 		{
 			var beam = new BeamShearTwist { n = 2, dv = dv, s = s, AstL = 1000, b = 250, h = 500, a = 35, bcor = 200, hcor = 450 };

@@ -270,6 +270,28 @@ namespace Tests
         }
 
         [Fact]
+        public void Issue11_Screen114_IteratesBetaTAndChecksInNAndNmm()
+        {
+            OpenScreen("114");
+            Pick(4, 1, new[] { 7, 8, 9, 10, 11 }, 5, 6);
+            Type(7, "150");
+            Type(8, "78.5");
+            Type(9, "157");
+            Type(10, "50.3");
+            Type(11, "100.6");
+            Type(12, "300");
+            Do(Calculate);
+            Do(Extend);
+
+            // βt ends at 0.787; ρtl,min = 0.6×√0.242×1.43/300 = 0.14% < 300/(250×500) = 0.24%;
+            // 233.8e3/(250×475) + 14.1e6/(0.8×Wt) = 3.33 ≤ 0.25×14.3
+            string s = Screen;
+            Assert.Contains(ResultLb + "截面极限抗剪承载力为：233.8kN\n    截面极限抗扭承载力为：14.1kN·m\n", s);
+            Assert.Contains("验算抗扭纵筋最小配筋率：\n    ＞0.6×[T/(V×b)]^0.5×ft/fy\n    满足条件", s);
+            Assert.Contains("V/(b×h0)+T/(0.8×Wt)≤0.2βc×fc\n    满足条件", s);
+        }
+
+        [Fact]
         public void Issue_Screen122_OutOfRangeDecimalsResetsTheField()
         {
             OpenScreen("122");

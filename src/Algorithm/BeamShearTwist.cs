@@ -449,16 +449,14 @@ namespace Algorithm
             // 均布荷载为主
             if (loadJudge == LoadType.DistributedLoad)
             {
-                // V is in N and T in N·mm here, so 1000·V and 1e6·T scale both up by the same
-                // ratio as the kN/kN·m form; the ratio V·Wt/(T·b·h0) is then dimensionless up to
-                // that factor of 1/1000.
-                beta_t = 1.5 / (1 + 0.5 * (1000 * V) * Wt / (1e6 * T) / (b * h0));
+                // V is in N and T in N·mm here, so the ratio V·Wt/(T·b·h0) is dimensionless.
+                beta_t = 1.5 / (1 + 0.5 * V * Wt / T / (b * h0));
             }
             else
             {
                 // Point-load form replaces the 0.5 with 0.2(λ+1); at λ=1.5 that is 0.5, matching
                 // the distributed case.
-                beta_t = 1.5 / (1 + 0.2 * (lambda + 1) * (1000 * V) * Wt / (1e6 * T) / (b * h0));
+                beta_t = 1.5 / (1 + 0.2 * (lambda + 1) * V * Wt / T / (b * h0));
             }
 
             // βt is limited to [0.5, 1] before it is used to split concrete capacity between shear
@@ -517,11 +515,11 @@ namespace Algorithm
                 }
             }
 
-            // The ratio T/(V·b) is capped at 2 for the minimum longitudinal torsion ratio; units
-            // here give T/V in mm, with the factor 1000 applied in both branches.
-            if (1000 * T / V / b < 2)
+            // The ratio T/(V·b) is capped at 2 for the minimum longitudinal torsion ratio; T/V
+            // is in mm, so T/(V·b) is dimensionless.
+            if (T / V / b < 2)
             {
-                pstL_min = 0.6 * Math.Sqrt(T / V * 1000 / b) * ft / fy;
+                pstL_min = 0.6 * Math.Sqrt(T / V / b) * ft / fy;
             }
             else
             {
@@ -543,7 +541,7 @@ namespace Algorithm
                 caseJudge = CalculationType.UnderReinforcedBeam;
             }
             // 截面最大承载力校核
-            if ((V / 1000) / b / h0 + T / 1e6 / 0.8 / Wt > k * beta_c * fc)
+            if (V / b / h0 + T / 0.8 / Wt > k * beta_c * fc)
             {
                 caseJudge = CalculationType.overLoaded;
             }
@@ -594,7 +592,7 @@ namespace Algorithm
             if (caseJudge != CalculationType.UnderReinforcedBeam)
             {
                 resultOut[4] = "验算截面最大承载力：\n";
-                if ((V / 1000) / b / h0 + T / 1e6 / 0.8 / Wt <= k * beta_c * fc)
+                if (V / b / h0 + T / 0.8 / Wt <= k * beta_c * fc)
                 {
                     resultOut[4] += "V/(b×h0)+T/(0.8×Wt)≤" + Math.Round(k, MathTools.Decimal) + "βc×fc\n满足条件";
                 }
