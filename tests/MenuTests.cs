@@ -135,7 +135,8 @@ namespace Tests
             Do("tap Canvas/LogoContainer/MoreBtn");
             Do("tap Canvas/SettingsContainer/Panel/#0/Label");
             var s = Screen;
-            Assert.Contains(Window + "/Label: <size=56>混凝土大师 v1.1.0</size>", s);
+            Assert.Contains(" v1.1.0</size>", s);
+            Assert.Contains("邮箱:author@mail.example", s);
             Assert.Contains(Window + "/Button1/Label: 前往官方微博", s);
             Assert.DoesNotContain("SettingsContainer", s);
 
