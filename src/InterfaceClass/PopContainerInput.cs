@@ -14,13 +14,6 @@ namespace InterfaceClass
         {
         }
 
-        public Text label
-        {
-            get
-            {
-                return objTransform.Find("Label").GetComponent<Text>();
-            }
-        }
         public InputField input
         {
             get
@@ -31,7 +24,7 @@ namespace InterfaceClass
 
         public override void setElements(XmlNode node)
         {
-            label.text = node.Attributes["Label"].Value;
+            base.setElements(node);
             // InputType 可省略，省略时保持预制体的输入类型
             if (node.Attributes["InputType"] != null)
             {

@@ -1,4 +1,3 @@
-using System.Xml;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -14,24 +13,12 @@ namespace InterfaceClass
         {
         }
 
-        public Text label
-        {
-            get
-            {
-                return objTransform.Find("Label").GetComponent<Text>();
-            }
-        }
         public Toggle toggle
         {
             get
             {
                 return gameObject.GetComponent<Toggle>();
             }
-        }
-
-        public override void setElements(XmlNode node)
-        {
-            label.text = node.Attributes["Label"].Value;
         }
 
         public override void setElement(bool value)
