@@ -1,3 +1,4 @@
+using System;
 using Algorithm;
 using Xunit;
 
@@ -129,6 +130,50 @@ namespace Tests
 			// l0/b = 20 gives φ = 0.75
 			Assert.Equal(0.75, column.phi);
 			Assert.Equal(1956.56, column.Ncu, 0.005);
+		}
+
+		[Fact]
+		public void Calculation_RunAgainOnTheSameObjectGivesTheResultOfANewOne()
+		{
+			// γ0 1.2 scales the design loads once per run: two runs give the result of loads 1.2 times
+			// as large with γ0 1
+			Func<double, BasicClass>[] designs =
+			{
+				k => new BeamBendingDesign { safetyFactor = 1.2 / k, M = 150 * k },
+				k => new BeamDesign { safetyFactor = 1.2 / k, M = 100 * k, V = 100 * k, T = 10 * k, xi = 1.2, setConcreteParameter = ConcreteType.C30 },
+				k => new BeamShearDesign { safetyFactor = 1.2 / k, V = 150 * k, av = 1000 },
+				k => new BeamTwistDesign { safetyFactor = 1.2 / k, T = 20 * k, xi = 1.2 },
+			};
+			foreach (var design in designs)
+			{
+				BasicClass twice = design(1);
+				twice.calculation();
+				twice.calculation();
+				BasicClass scaled = design(1.2);
+				scaled.calculation();
+				Assert.Equal(scaled.simpleResultOutput(), twice.simpleResultOutput());
+			}
+
+			// an overloaded section, then one that passes after 6 iterations of βt
+			Func<double, double, BeamShearTwist> beam = (s, Ast1) => new BeamShearTwist
+			{
+				n = 0, s = s, Asv1 = 78.5, Asv = 157, Ast1 = Ast1, Ast = 2 * Ast1, AstL = 300,
+				b = 250, h = 500, a = 25, bcor = 200, hcor = 450, loadJudge = BeamShearTwist.LoadType.DistributedLoad,
+				setConcreteParameter = ConcreteType.C30, setStirrupParameter = SteelBarType.HRB335,
+				setLongitudinalBarParameter = SteelBarType.HRB335,
+			};
+			BeamShearTwist again = beam(100, 78.5);
+			again.calculation();
+			Assert.StartsWith("配筋强度超过截面最大承载力", again.simpleResultOutput()[0]);
+			again.s = 150;
+			again.Ast1 = 50.3;
+			again.Ast = 100.6;
+			again.calculation();
+			BeamShearTwist fresh = beam(150, 50.3);
+			fresh.calculation();
+			Assert.Equal(fresh.simpleResultOutput(), again.simpleResultOutput());
+			Assert.Equal(fresh.resultOutput(), again.resultOutput());
+			Assert.StartsWith("经过6次迭代", again.resultOutput()[1]);
 		}
 
 		private static ColumnCompression NewColumn(double L0)

@@ -150,6 +150,11 @@ namespace Algorithm
         public double safetyFactor=1;
 
         /// <summary>
+        /// 考虑安全系数后的弯矩设计值γ0×M，单位kN·m
+        /// </summary>
+        public double Md;
+
+        /// <summary>
         /// set混凝土参数
         /// </summary>
         public ConcreteType setConcreteParameter
@@ -188,8 +193,7 @@ namespace Algorithm
         public override void parameterCalculate()
         {
             h0 = h - a;
-            // Scales M in place, so each call to calculation() multiplies it again.
-            this.M = this.M * safetyFactor;
+            this.Md = this.M * safetyFactor;
             // ξb for the defaults is about 0.550; the alpha_s and Mu below depend on it.
             ex_b = beta1 / (1 + fy / (e_cu * Es));
             p_max = ex_b * alpha1 * fc / fy;
@@ -206,9 +210,9 @@ namespace Algorithm
         public override void calculation()
         {
             this.parameterCalculate();
-            // M is in kN·m, hence 2e6; the root is NaN when M is beyond α1·fc·b·h0²/2, which the
+            // Md is in kN·m, hence 2e6; the root is NaN when Md is beyond α1·fc·b·h0²/2, which the
             // Mu check in output screens out.
-            x = h0-Math.Sqrt(h0 * h0 - 2e6 * M / alpha1 / fc / b);
+            x = h0-Math.Sqrt(h0 * h0 - 2e6 * Md / alpha1 / fc / b);
             As = alpha1*fc*b*x/fy;
             // Ratio uses b·h; e.g. As=1000 mm² on 250×500 gives 0.8%.
             p = As / (b * h);
@@ -221,8 +225,8 @@ namespace Algorithm
         public override string[] resultOutput()
         {
             string[] resultOut = new string[4];
-            // When M exceeds Mu only slot 0 is set and slots 1–3 stay null.
-            if (1e6 * M <= Mu)
+            // When Md exceeds Mu only slot 0 is set and slots 1–3 stay null.
+            if (1e6 * Md <= Mu)
             {
                 resultOut[0] = "验算截面最大承载力：Mu" +
                     "\n=αs×α1×fc×b×h0²" +
@@ -258,7 +262,7 @@ namespace Algorithm
                     As = p_min * b * h;
                 }
             }
-            if (1e6 * M > Mu)
+            if (1e6 * Md > Mu)
             {
                 resultOut[0] = "验算截面最大承载力：\n" +
                     "M＞Mu，应加大截面尺寸";
@@ -273,7 +277,7 @@ namespace Algorithm
         public override string[] simpleResultOutput()
         {
             string[] resultOut = new string[1];
-            if (1e6 * M <= Mu)
+            if (1e6 * Md <= Mu)
             {
                 resultOut[0] = "受弯纵筋配筋面积：\nAs=";
                 if (p < p_min)

@@ -107,7 +107,7 @@ namespace Algorithm
         /// 当混凝土强度等级为C80时，取βc = 0.8
         /// 其间按线性内插法确定
         /// </summary>
-        public double beta_c;
+        public double beta_c = 1;
 
         /// <summary>
         /// 某截面计算出的受压区高度
@@ -282,11 +282,12 @@ namespace Algorithm
         /// </summary>
         public double av = 1;
 
-        /// <summary>
-        /// Multiplies M, V and T inside parameterCalculate(), so the design loads grow again on
-        /// every call.
-        /// </summary>
         public double safetyFactor = 1;
+
+        /// <summary>
+        /// 考虑安全系数后的弯矩、剪力、扭矩设计值γ0×M、γ0×V、γ0×T，单位kN·m、kN、kN·m
+        /// </summary>
+        public double Md, Vd, Td;
 
         /// <summary>
         /// set混凝土参数
@@ -296,8 +297,7 @@ namespace Algorithm
             get { return concreteType; }
             set
             {
-                // Refreshes all concrete constants; beta_c defaults to 0 until this setter runs,
-                // which makes every section-limit check fail.
+                // Refreshes all concrete constants; until this setter runs they are C30's.
                 this.concreteType = value;
                 fc = MaterialTable.getFcOfConcrete(concreteType);
                 ft = MaterialTable.getFtOfConcrete(concreteType);
@@ -341,11 +341,9 @@ namespace Algorithm
         public override void parameterCalculate()
         {
             h0 = h - a;
-            // These assignments compound; calling calculation() twice with safetyFactor 1.2
-            // applies 1.44.
-            this.M = this.M * safetyFactor;
-            this.V = this.V * safetyFactor;
-            this.T = this.T * safetyFactor;
+            this.Md = this.M * safetyFactor;
+            this.Vd = this.V * safetyFactor;
+            this.Td = this.T * safetyFactor;
             // Balanced relative depth ξb = β1/(1 + fy/(εcu·Es)); with 0.8, 300, 0.0033, 200000
             // this is 0.8/1.4545 ≈ 0.550.
             ex_b = beta1 / (1 + fy / (e_cu * Es));
@@ -386,9 +384,9 @@ namespace Algorithm
             psv_min = 0.28 * ft / fyv;
             // M, V and T are in kN and kN·m, so 1000·T/V/b is T/(V·b) in consistent mm units; V of
             // 0 divides by zero here.
-            if ((1000 * T / V / b) < 2)
+            if ((1000 * Td / Vd / b) < 2)
             {
-                pstL_min = 0.6 * Math.Sqrt(T / V * 1000 / b) * ft / fy;
+                pstL_min = 0.6 * Math.Sqrt(Td / Vd * 1000 / b) * ft / fy;
             }
             else
             {
@@ -418,7 +416,7 @@ namespace Algorithm
 
             // Solves M = α1·fc·b·x(h0 − x/2) for x; the square root is NaN when M exceeds
             // α1·fc·b·h0²/2, so x and As are NaN in that case.
-            x = h0 - Math.Sqrt(h0 * h0 - 2e6 * M / alpha1 / fc / b);
+            x = h0 - Math.Sqrt(h0 * h0 - 2e6 * Md / alpha1 / fc / b);
 
             As = alpha1 * fc * b * x / fy;
             p = As / (b * h);
@@ -427,11 +425,11 @@ namespace Algorithm
             {
                 // beta_t2 below keeps this raw value for printing before clamping; xi is never
                 // computed in this class and keeps what the caller set.
-                beta_t = 1.5 / (1 + 0.5 * (1000 * V) * Wt / (1e6 * T) / (b * h0));
+                beta_t = 1.5 / (1 + 0.5 * (1000 * Vd) * Wt / (1e6 * Td) / (b * h0));
             }
             else
             {
-                beta_t = 1.5 / (1 + 0.2 * (lambda + 1) * (1000 * V) * Wt / (1e6 * T) / (b * h0));
+                beta_t = 1.5 / (1 + 0.2 * (lambda + 1) * (1000 * Vd) * Wt / (1e6 * Td) / (b * h0));
             }
             beta_t2 = beta_t;
 
@@ -448,15 +446,15 @@ namespace Algorithm
             {
                 // Shear stirrups per mm of spacing after the concrete share (1.5 −
                 // βt)·αcv·ft·b·h0; a negative result means concrete alone carries V.
-                Asv_s = (1000 * V - (1.5 - beta_t) * 0.7 * ft * b * h0) / (fyv * h0);
+                Asv_s = (1000 * Vd - (1.5 - beta_t) * 0.7 * ft * b * h0) / (fyv * h0);
             }
             else if (loadJudge == LoadType.PointLoad)
             {
-                Asv_s = (1000 * V - (1.5 - beta_t) * 1.75 / (lambda + 1) * ft * b * h0) / (fyv * h0);
+                Asv_s = (1000 * Vd - (1.5 - beta_t) * 1.75 / (lambda + 1) * ft * b * h0) / (fyv * h0);
             }
 
             // Torsion stirrup area of one leg per mm of spacing, needing xi > 0 and Acor > 0.
-            Ast1_s = (1e6 * T - 0.35 * ft * beta_t * Wt) / (1.2 * Math.Sqrt(xi) * fyv * Acor);
+            Ast1_s = (1e6 * Td - 0.35 * ft * beta_t * Wt) / (1.2 * Math.Sqrt(xi) * fyv * Acor);
 
             // n2 legs of torsion stirrup are added to the shear stirrup area for the combined
             // ratio.
@@ -474,7 +472,7 @@ namespace Algorithm
         {
             // All slots are null when the section check fails, except slot 0.
             string[] resultOut = new string[11];
-            if (1000 * V / b / h0 + 1e6 * T / 0.8 / Wt <= k * beta_c * fc && 1e6 * M <= Mu)
+            if (1000 * Vd / b / h0 + 1e6 * Td / 0.8 / Wt <= k * beta_c * fc && 1e6 * Md <= Mu)
             {
                 resultOut[0] = "验算截面最大承载力：\n" +
                     "V/(b×h0)+T/(0.8×Wt)≤" + k + "βc×fc\n" +
@@ -573,13 +571,13 @@ namespace Algorithm
             }
             // These two checks run after the detailed block and replace slot 0; the bending check
             // runs last and wins.
-            if (1000 * V / b / h0 + 1e6 * T / 0.8 / Wt > k * beta_c * fc)
+            if (1000 * Vd / b / h0 + 1e6 * Td / 0.8 / Wt > k * beta_c * fc)
             {
                 resultOut[0] = "验算截面最大承载力：\n" +
                     "V/(b×h0)+T/(0.8×Wt)＞" + k + "βc×fc\n" +
                     "应加大截面尺寸";
             }
-            if (1e6 * M > Mu)
+            if (1e6 * Md > Mu)
             {
                 resultOut[0] = "验算截面最大承载力：\n" +
                     "M＞Mu，应加大截面尺寸";
@@ -595,7 +593,7 @@ namespace Algorithm
         public override string[] simpleResultOutput()
         {
             string[] resultOut = new string[3];
-            if (1000 * V / b / h0 + 1e6 * T / 0.8 / Wt <= k * beta_c * fc && 1e6 * M <= Mu)
+            if (1000 * Vd / b / h0 + 1e6 * Td / 0.8 / Wt <= k * beta_c * fc && 1e6 * Md <= Mu)
             {
                 resultOut[0] = "受弯纵筋配筋面积：As=";
                 // Picks the bar area by comparing p directly with p_min and p_max, independent of

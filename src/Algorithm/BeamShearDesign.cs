@@ -145,6 +145,11 @@ namespace Algorithm
        public double safetyFactor = 1;
 
        /// <summary>
+       /// 考虑安全系数后的剪力设计值γ0×V，单位kN
+       /// </summary>
+       public double Vd;
+
+       /// <summary>
        /// 集中荷载还是均布荷载
        /// </summary>
        public LoadType loadJudge;
@@ -202,8 +207,7 @@ namespace Algorithm
        public override void parameterCalculate()
        {
            h0 = h - a;
-           // Scales V in place each call, so repeated calculation() compounds the factor.
-           this.V = this.V * safetyFactor;
+           this.Vd = this.V * safetyFactor;
            // Pure-shear minimum stirrup ratio is 0.24·ft/fyv, lower than the 0.28 used with
            // torsion.
            psv_min = 0.24 * ft / fyv;
@@ -255,7 +259,7 @@ namespace Algorithm
            parameterCalculate();
            // Can be negative when concrete alone carries V; output then reports no stirrups
            // needed.
-           Asv_s = (1000 * V - alpha_cv * ft * b * h0) / fyv / h0;
+           Asv_s = (1000 * Vd - alpha_cv * ft * b * h0) / fyv / h0;
            psv = Asv_s/ b;
        }
 
@@ -284,7 +288,7 @@ namespace Algorithm
            resultOut[3] = "计算混凝土抗剪承载力：Vc" +
                "\n=αcv×ft×b×h0" +
                "\n=" + Math.Round(Vc / 1000,MathTools.Decimal) +"kN";
-           if ((1000 * V) > Vc)
+           if ((1000 * Vd) > Vc)
            {
                resultOut[3] += "＜V\n需要配置抗剪箍筋";
            }
@@ -295,7 +299,7 @@ namespace Algorithm
            resultOut[4] = "计算截面最大抗剪能力：Vu,max" +
                "\n=" + Math.Round(k, MathTools.Decimal) + "×βc×fc×b×h0" +
                "\n=" + Math.Round(Vu_max / 1000, MathTools.Decimal) + "kN";
-           if ((1000 * V) <= Vu_max)
+           if ((1000 * Vd) <= Vu_max)
            {
                resultOut[4] += "≥V\n满足条件";
            }
@@ -303,7 +307,7 @@ namespace Algorithm
            {
                resultOut[4] += "＜V\n应增大截面尺寸";
            }
-           if ((1000 * V) >= (Vc) && (1000 * V) <= Vu_max)
+           if ((1000 * Vd) >= (Vc) && (1000 * Vd) <= Vu_max)
            {
                resultOut[5] = "箍筋配筋计算：Asv/s" +
                    "\n=[V-αcv×ft×b×h0]/(fyv×h0)" +
@@ -334,11 +338,11 @@ namespace Algorithm
            string[] resultOut = new string[2];
            // V is in kN, so it is scaled to N before comparing with Vc and Vu_max; V exactly at Vc
            // goes to the stirrup branch.
-           if ((1000 * V) < (Vc)) 
+           if ((1000 * Vd) < (Vc)) 
            { 
                resultOut[0] = "V＜Vc\n不需配置抗剪箍筋，按构造配筋即可"; 
            }
-           else if ((1000 * V) > Vu_max)
+           else if ((1000 * Vd) > Vu_max)
            {
                resultOut[0] = "V＞Vu,max=" + Math.Round(Vu_max / 1000, MathTools.Decimal) + "kN\n应增大截面尺寸"; 
            }

@@ -490,6 +490,10 @@ namespace Algorithm
             // and Asv.
             parameterCalculate();
 
+            // Each run starts from a properly reinforced case and the first iteration.
+            caseJudge = CalculationType.ProperlyReinforcedBeam;
+            iter = 1;
+            warning = "计算成功";
             // Starting guess βt=1 gives the concrete share of shear the factor (1.5 − 1)=0.5.
             beta_t = 1;
             V = (1.5 - beta_t) * alpha_cv * ft * b * h0 + fyv * Asv / s * h0;

@@ -114,17 +114,15 @@ namespace Algorithm
 
         public double T; // 扭矩 kN·m
 
+        public double Td; // 考虑安全系数后的扭矩 γ0×T kN·m
+
         public CalculationType caseJudge;
 
-        /// <summary>
-        /// Scales T by safetyFactor in place, so each call multiplies it again; T has to be reset
-        /// before a repeat run.
-        /// </summary>
         public override void parameterCalculate()
         {
             h0 = h - a;
 
-            T *= safetyFactor;
+            Td = T * safetyFactor;
 
             Acor = bcor * hcor;
 
@@ -164,9 +162,9 @@ namespace Algorithm
         {
             parameterCalculate();
 
-            // T is in kN·m and the 1e6 factor turns it into N·mm to match ft×Wt; a T under
+            // Td is in kN·m and the 1e6 factor turns it into N·mm to match ft×Wt; a Td under
             // 0.35×ft×Wt gives a negative Ast1_s.
-            Ast1_s = (1000000.0 * T - 0.35 * ft * Wt) / (1.2d * Math.Sqrt(xi) * fyv * Acor);
+            Ast1_s = (1000000.0 * Td - 0.35 * ft * Wt) / (1.2d * Math.Sqrt(xi) * fyv * Acor);
 
             // psv is raised to the floor psv_min before it is used for AstL, so the longitudinal
             // steel is also sized from the floored stirrup ratio.
@@ -188,7 +186,7 @@ namespace Algorithm
         {
             string[] outputString = new string[6];
             outputString[0] = "计算混凝土抗扭承载力：Tu,min\n" + "=0.7×ft×Wt\n=" + Math.Round(Tu_min / 1000000.0, MathTools.Decimal) + "kN·m";
-            if (1000000.0 * T > Tu_min)
+            if (1000000.0 * Td > Tu_min)
             {
                 outputString[0] += "＜T\n需要配置抗扭钢筋";
             }
@@ -198,7 +196,7 @@ namespace Algorithm
             }
 
             outputString[1] = "计算截面最大抗扭承载力：Tu,max" + "\n=" + Math.Round(k, MathTools.Decimal) + "×βc×fc×Wt\n=" + Math.Round(Tu_max / 1000000.0, MathTools.Decimal) + "kN·m";
-            if (1000000.0 * T <= Tu_max)
+            if (1000000.0 * Td <= Tu_max)
             {
                 outputString[1] += "≥T\n满足条件";
             }
@@ -210,7 +208,7 @@ namespace Algorithm
 
             // Steps 2 to 5 stay null when T is outside Tu_min..Tu_max, and callers get null
             // entries.
-            if (1000000.0 * T <= Tu_max && 1000000.0 * T >= Tu_min)
+            if (1000000.0 * Td <= Tu_max && 1000000.0 * Td >= Tu_min)
             {
                 outputString[2] = "抗扭箍筋配筋计算：Ast1/s" + "\n=(T-0.35×ft×Wt)/(1.2×ζ^0.5×fyv×Acor)" + "\n=" + Math.Round(Ast1_s, MathTools.Decimal) + "mm";
                 outputString[3] = "ρst=n×Ast1/(b×s)" + "\n=" + Math.Round(Ast1_s / b * n, MathTools.Decimal);
@@ -248,11 +246,11 @@ namespace Algorithm
 
             // A T exactly equal to Tu_min falls into the design branch here, and resultOutput
             // treats it the same way.
-            if (1000000.0 * T < Tu_min)
+            if (1000000.0 * Td < Tu_min)
             {
                 outputString[0] = "不需配置抗扭钢筋\n按构造配筋即可";
             }
-            else if (1000000.0 * T > Tu_max)
+            else if (1000000.0 * Td > Tu_max)
             {
                 outputString[0] = "T＞Tu,max\n请增大截面尺寸";
             }
