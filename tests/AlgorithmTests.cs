@@ -52,14 +52,17 @@ namespace Tests
 
 		[Theory]
 		// ρ = 0.005 ≥ ρmin: x = fy×As/(α1×fc×b), M = fy×As×(h0 - x/2)
-		[InlineData(500, "适筋板", 10.49, 14.21)]
+		[InlineData(ConcreteType.C30, 500, "适筋板", 10.49, 14.21)]
 		// ρ = 0.001 < ρmin = 0.2145%: cracking moment of the transformed section, n = Es/Ec
-		[InlineData(100, "少筋板", 60.33, 6.13)]
-		public void SlabBending_GivesCapacityByReinforcementClass(double As, string kind, double x, double M)
+		[InlineData(ConcreteType.C30, 100, "少筋板", 60.33, 6.13)]
+		// C60 (β1 = 0.78, ξb = 0.531), ρ = 6% > ρmax: x = β1×h0/(1 + α1×fc×b×h0×(β1 - ξb)/(fy×As)),
+		// σs = fy×(x/h0 - β1)/(ξb - β1) = 255.2
+		[InlineData(ConcreteType.C60, 6000, "超筋板", 56.82, 109.63)]
+		public void SlabBending_GivesCapacityByReinforcementClass(ConcreteType grade, double As, string kind, double x, double M)
 		{
-			// C30 design values (fc = 14.3), HRB335
+			// design values (C30: fc = 14.3), HRB335
 			var slab = new SlabBending { b = 1000, h = 120, a = 20, As = As };
-			slab.setConcreteParameter = ConcreteType.C30;
+			slab.setConcreteParameter = grade;
 			slab.setSteelBarParameter = SteelBarType.HRB335;
 			slab.calculation();
 

@@ -292,6 +292,30 @@ namespace Tests
         }
 
         [Fact]
+        public void Issue15_Screen111_BalancesTwoBarGradesAndTakesBeta1OverReinforced()
+        {
+            OpenScreen("111");
+            // Double, compression bars HRB400: x = (300×1520 - 360×402)/(14.3×250) = 87.07,
+            // M = 311280×(475 - 43.5) + 360×402×(475 - 25) = 199.4 kN·m
+            Pick(4, 1, new[] { 6, 15 });
+            Type(5, "1520");
+            Pick(15, 2, new int[0], 16, 17);
+            Do(Calculate);
+            string s = Screen;
+            Assert.Contains("x=87.1mm\n", s);
+            Assert.Contains("M=199.4kN·m\n", s);
+
+            // Single, C60 (α1 0.98, β1 0.78, ξb 0.531), As 8000: x = 0.78×475/(1 + 0.98×27.5×250×475
+            // ×(0.78 - 0.531)/(300×8000)) = 278.2, σs = 300×(x/475 - 0.78)/(0.531 - 0.78) = 234.3
+            Pick(4, 0, new int[0], 6, 15);
+            Pick(11, 9, new int[0]);
+            Type(5, "8000");
+            Do(Calculate);
+            Assert.Contains(ResultLb + "超筋梁\n    极限状态受压区高度为：x=278.2mm\n" +
+                "    极限状态下受拉钢筋应力为：σs=234.3N/mm²\n    截面受弯极限承载力为：M=629.6kN·m\n", Screen);
+        }
+
+        [Fact]
         public void Issue_Screen122_OutOfRangeDecimalsResetsTheField()
         {
             OpenScreen("122");

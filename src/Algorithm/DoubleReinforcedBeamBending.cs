@@ -249,9 +249,9 @@ namespace Algorithm
             h0 = h - a1;
             ex_b = beta1 / (1 + fy1 / (e_cu * Es1));
             p_max = ex_b * alpha1 * fc / fy1;
-            // Only the net tension area As1−As2 enters the ratio, since As2 is balanced by an
-            // equal tension area; As2 greater than As1 gives a negative ratio and a negative x.
-            p = (As1 - As2) / (b * h0);
+            // Only the net tension area enters the ratio, As2 being balanced by the tension area
+            // fy2·As2/fy1; a larger compression force gives a negative ratio and a negative x.
+            p = (As1 - fy2 * As2 / fy1) / (b * h0);
             // Compression steel stress is set to fy2 up front and never recomputed, including in
             // the unyielded branches.
             os2 = fy2;
@@ -267,13 +267,13 @@ namespace Algorithm
 
             double calculation1, calculation2;
             //判断梁类型，首先判断是否为超筋梁，之后判断受压钢筋是否屈服
-            if (p <= p_max)
+            if (p < p_max)
             {
                 caseJudge = calculationType.ProperlyReinforcedBeamYielding;
                 os1 = fy1;
-                // Depth from net tension force fy1·(As1−As2) balanced by the concrete block.
-                x = fy1 * (As1 - As2) / (alpha1 * fc * b);
-                calculation1 = os1 * (As1 - As2) * (h0 - x / 2);
+                // Depth from net tension force fy1·As1−fy2·As2 balanced by the concrete block.
+                x = (fy1 * As1 - fy2 * As2) / (alpha1 * fc * b);
+                calculation1 = (os1 * As1 - fy2 * As2) * (h0 - x / 2);
                 calculation2 = fy2 * As2 * (h0 - a2);
                 M = (calculation1 + calculation2) / saftyFactor / 1000000;
                 // When x ≤ 2·a2 the moment is taken about the compression steel centroid, giving
@@ -289,8 +289,8 @@ namespace Algorithm
                 caseJudge = calculationType.OverReinforcedBeamYielding;
                 // Same linear-stress interpolation as the single-reinforced over-reinforced case,
                 // applied to the net area As1−As2.
-                x = 0.8 * h0 / (1 + alpha1 * fc * b * h0 * (0.8 - ex_b) / (fy1 * (As1 - As2)));
-                os1 = fy1 * (x / h0 - 0.8) / (ex_b - 0.8);
+                x = beta1 * h0 / (1 + alpha1 * fc * b * h0 * (beta1 - ex_b) / (fy1 * (As1 - As2)));
+                os1 = fy1 * (x / h0 - beta1) / (ex_b - beta1);
                 calculation1 = os1 * (As1 - As2) * (h0 - x / 2);
                 calculation2 = fy2 * As2 * (h0 - a2);
                 M = (calculation1 + calculation2) / saftyFactor / 1000000;
@@ -321,13 +321,13 @@ namespace Algorithm
             {
                 s[3] = "\nρ＜ρmax，为适筋梁";
                 s[4] = "极限状态时受拉钢筋应力为：σs1\n=fy1=" + Math.Round(fy1, MathTools.Decimal) + "N/mm²";
-                s[5] = "极限状态时受压区高度为：x\n=fy1×(As1-As2)/(α1×fc×b)=" + Math.Round(x, MathTools.Decimal) + "mm";
+                s[5] = "极限状态时受压区高度为：x\n=(fy1×As1-fy2×As2)/(α1×fc×b)=" + Math.Round(x, MathTools.Decimal) + "mm";
                 // Branch text is re-derived from x and a2, not from caseJudge, so it must stay
                 // consistent with the tests in calculation().
                 if (x > 2 * a2)
                 {
                     s[6] = "x＞2×a2，受压钢筋屈服";
-                    s[7] = "截面极限弯矩：M\n=[σs1×(As1-As2)×(h0-x/2)+fy2×As2×(h0-a2)]/γ0\n="
+                    s[7] = "截面极限弯矩：M\n=[(σs1×As1-fy2×As2)×(h0-x/2)+fy2×As2×(h0-a2)]/γ0\n="
                         + Math.Round(M, MathTools.Decimal) + "kN·m";
                 }
                 else if (x <= 2 * a2)

@@ -254,11 +254,11 @@ namespace Algorithm
             {
                 caseJudge = calculationType.OverReinforcedBeam;
                 // Over-reinforced depth solves equilibrium with steel stress linear in ξ between
-                // ξb (stress fy) and 0.8 (stress zero); the constant 0.8 is fixed, not beta1.
-                x = 0.8 * h0 / (1 + alpha1 * fc * b * h0 * (0.8 - ex_b) / (fy * As));
-                // σs = fy at x/h0 = ξb and falls towards zero as x/h0 approaches 0.8, so it stays
+                // ξb (stress fy) and beta1 (stress zero).
+                x = beta1 * h0 / (1 + alpha1 * fc * b * h0 * (beta1 - ex_b) / (fy * As));
+                // σs = fy at x/h0 = ξb and falls towards zero as x/h0 approaches beta1, so it stays
                 // below fy in this branch.
-                os = fy * (x / h0 - 0.8) / (ex_b - 0.8);
+                os = fy * (x / h0 - beta1) / (ex_b - beta1);
                 M = os * As * (h0 - 0.5 * x) / 1000000 / saftyFactor;
             }
         }

@@ -133,9 +133,9 @@ namespace Algorithm
             {
                 caseJudge = calculationType.OverReinforcedBeam;
                 // Over-reinforced case: the steel stress falls linearly from fy at ξb to zero at ξ
-                // = 0.8. This x solves force balance together with that stress line.
-                x = 0.8 * h0 / (1 + alpha1 * fc * b * h0 * (0.8 - ex_b) / (fy * As));
-                os = fy * (x / h0 -0.8) / (ex_b - 0.8);
+                // = β1. This x solves force balance together with that stress line.
+                x = beta1 * h0 / (1 + alpha1 * fc * b * h0 * (beta1 - ex_b) / (fy * As));
+                os = fy * (x / h0 -beta1) / (ex_b - beta1);
                 M = os * As * (h0 - 0.5 * x) / 1e6 / saftyFactor;
             }
         }
@@ -148,15 +148,13 @@ namespace Algorithm
             output[0] = "计算截面有效高度：h0=h-a=";
             tmp = System.Math.Round(h0, MathTools.Decimal).ToString();
             output[0] += tmp+" mm";
-            // The ratios are rounded before being scaled to percent, so the shown percentage keeps
-            // only MathTools.Decimal - 2 decimal places.
-            double pmax= 100 * System.Math.Round(p_max, MathTools.Decimal);
+            double pmax= System.Math.Round(100 * p_max, MathTools.Decimal);
             tmp = "计算最大配筋率：ρmax=ζb×α1×fc/fy=0.8/(1+fy/(0.0033×Es))×α1×fc/fy=";
             output[1] = tmp+ pmax.ToString()+"%";
-            double pmin = 100 * System.Math.Round(p_min, MathTools.Decimal);
+            double pmin = System.Math.Round(100 * p_min, MathTools.Decimal);
             tmp = "计算最小配筋率：ρmin=min{0.45×ft/fy,0.2%}=";
             output[2] = tmp+pmin.ToString()+"%";
-            double p1 = 100 * System.Math.Round(p, MathTools.Decimal);
+            double p1 = System.Math.Round(100 * p, MathTools.Decimal);
             tmp = "计算截面配筋率：ρ=As/(b×h0)=";
             output[3] = tmp+p1.ToString()+"%";
             if (caseJudge == calculationType.UnderReinforcedBeam)
