@@ -146,6 +146,7 @@ namespace Tests
 				k => new BeamDesign { safetyFactor = 1.2 / k, M = 100 * k, V = 100 * k, T = 10 * k, xi = 1.2, setConcreteParameter = ConcreteType.C30 },
 				k => new BeamShearDesign { safetyFactor = 1.2 / k, V = 150 * k, av = 1000 },
 				k => new BeamTwistDesign { safetyFactor = 1.2 / k, T = 20 * k, xi = 1.2 },
+				k => new ColumnDesign { safetyFactor = 1.2 / k, N = 1000 * k, M = 300 * k, b = 400, h = 600, a1 = 40, a2 = 40, L0 = 4.8 },
 			};
 			foreach (var design in designs)
 			{

@@ -255,5 +255,53 @@ namespace Tests
             NotANumberCalculates(4, column(0));
             MenuBy(ReturnBtn);
         }
+
+        [Fact]
+        public void Issue15_Screen211_CompressionBarsBelowTwoCoversAndBeta1()
+        {
+            OpenScreen("211");
+            // e0 1000: x = 73.9 < 2a' = 80, the bars near the force carry 660×(1 - 0.8×40/x) in compression
+            Do("type " + Row + "6/Input 1000");
+            Do(Calculate);
+            Assert.Equal("破坏类型：大偏心受压，受压钢筋不屈服\n极限承载力为：N=300.2kN\n极限受压区高度为：x=73.9mm\n" +
+                "极限状态受压钢筋应力为：σs1=262.3kPa\n平面外轴心受压承载力为：Ncu=3707.6kN", ShortResult);
+
+            // far-side cover 60: h0 = 600 - 60, and x = 99.7 ≥ 2a' = 80 yields the bars near the force
+            Do("type " + Row + "6/Input 600");
+            Do("type " + Row + "12/Input 60");
+            Do(Calculate);
+            Assert.StartsWith("破坏类型：大偏心受压，受压钢筋屈服\n极限承载力为：N=570.3kN\n极限受压区高度为：x=99.7mm", ShortResult);
+
+            // C60, e0 50: σs2 = (β1 - ξ)/(β1 - ξb)×fy2 with β1 = 0.78
+            Do("type " + Row + "12/Input 40");
+            Do("type " + Row + "6/Input 50");
+            Do("pick " + Row + "17/Dropdown 9");
+            Do(Calculate);
+            Assert.StartsWith("破坏类型：小偏心受压\n极限承载力为：N=5271.2kN\n极限受压区高度为：x=427.3mm", ShortResult);
+        }
+
+        [Fact]
+        public void Issue15_Screen221_DesignsToTheTensionBarsAndChecksNcuWithTheDesignedAreas()
+        {
+            OpenScreen("221");
+            // Ncu = 0.9×0.95×(14.3×240000 + 360×480 + 360×1397.3), As1 at its 0.2 % minimum
+            Do(Calculate);
+            Do(ExtendBtn);
+            Assert.Contains("=0.9×φ×(A×fc+fy1×As1)\n=3512.2kN＞N，可以", BigResult);
+            Do(ExtendBtn);
+
+            // far-side cover 60: h0 = 540
+            Do("type " + Row + "13/Input 60");
+            Do(Calculate);
+            Assert.Equal("大偏心受压\nAs1=480mm²\nAs2=1367.2mm²", ShortResult);
+
+            // C60, N 6000, M 100: σs2 = (β1 - ξ)/(β1 - ξb)×fy2 with β1 = 0.78
+            Do("type " + Row + "13/Input 40");
+            Do("type " + Row + "6/Input 6000");
+            Do("type " + Row + "7/Input 100");
+            Do("pick " + Row + "17/Dropdown 9");
+            Do(Calculate);
+            Assert.Equal("小偏心受压\nAs1=1024.9mm²\nAs2=480mm²", ShortResult);
+        }
     }
 }

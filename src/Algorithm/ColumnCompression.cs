@@ -131,7 +131,7 @@ namespace Algorithm
 
         public override void parameterCalculate()
         {
-            h0 = h - a1;
+            h0 = h - a2;
 
             A = b * h;
 
@@ -216,7 +216,7 @@ namespace Algorithm
 
 
             ex = x / h0;
-            if (ex <= ex_b && x >= 2 * a2)
+            if (ex <= ex_b && x >= 2 * a1)
             {
                 N = alpha1 * fc * b * x + fy1 * As1 - fy2 * As2;
 
@@ -226,7 +226,7 @@ namespace Algorithm
             }
             else if (ex <= ex_b && x < 2 * a1)
             {
-                os1 = Es1 * e_cu * (beta1 * a1 / x - 1);
+                os1 = Es1 * e_cu * (1 - beta1 * a1 / x);
                 os2 = this.fy2;
                 double ay = 0.5 * alpha1 * fc * b;
                 double by = alpha1 * fc * this.b * (e - h0);
@@ -244,9 +244,9 @@ namespace Algorithm
             }
             else if (ex > ex_b)
             {
-                // Linear interpolation of the steel stress between the balanced point and ex=0.8,
-                // which gives fy2 at ex_b and 0 at 0.8.
-                os2 = (0.8 - ex) / (0.8 - ex_b) * fy2;
+                // Linear interpolation of the steel stress between the balanced point and ex=beta1,
+                // which gives fy2 at ex_b and 0 at beta1.
+                os2 = (beta1 - ex) / (beta1 - ex_b) * fy2;
                 os1 = this.fy1;
                 double ax = 0.5 * alpha1 * fc * b;
                 double bx = alpha1 * fc * this.b * (e - h0);
@@ -271,7 +271,7 @@ namespace Algorithm
             // with the adjusted stress but do not iterate again.
             x = (N - fy1 * As1 + fy2 * As2) / (alpha1 * fc * b);
             ex = x / h0;
-            if(ex <= ex_b && x >= 2 * a2)
+            if(ex <= ex_b && x >= 2 * a1)
             {
                 e0 = (alpha1 * fc * b * x * (h0 - 0.5 * x) + fy1 * As1 * (h0 - a1)) / N + a2 - 0.5 * h;
                 // Reverses e = eta_s·ei + h/2 − a, then subtracts ea to go from ei back to e0.
@@ -280,7 +280,7 @@ namespace Algorithm
             }
             else if(ex <= ex_b && x < 2 * a1)
             {
-                os1 = Es1 * e_cu * (beta1 * a1 / x - 1);
+                os1 = Es1 * e_cu * (1 - beta1 * a1 / x);
                 x = (N - os1 * As1 + fy2 * As2) / (alpha1 * fc * b);
                 e0 = (alpha1 * fc * b * x * (h0 - 0.5 * x) + os1 * As1 * (h0 - a1)) / N + a2 - 0.5 * h;
                 e0 /= eta_s;
@@ -288,7 +288,7 @@ namespace Algorithm
             }
             else if(ex > ex_b)
             {
-                os2 = (0.8 - ex) / (0.8 - ex_b) * fy2;
+                os2 = (beta1 - ex) / (beta1 - ex_b) * fy2;
                 x = (N - fy1 * As1 + os2 * As2) / (alpha1 * fc * b);
                 e0 = (alpha1 * fc * b * x * (h0 - 0.5 * x) + fy1 * As1 * (h0 - a1)) / N + a2 - 0.5 * h;
                 e0 /= eta_s;
@@ -384,7 +384,7 @@ namespace Algorithm
             {
                 // The branch tests repeat the ones in solveN against the final x, so a case that
                 // fails all three tests leaves every entry null.
-                if (ex <= ex_b && x >= 2 * a2)
+                if (ex <= ex_b && x >= 2 * a1)
                 {
                     outputString[0] = "破坏类型：\n大偏心受压，受压钢筋屈服";
                     outputString[1] = "极限承载力为：\nN=" + Math.Round(N, MathTools.Decimal) + "kN";
@@ -413,7 +413,7 @@ namespace Algorithm
                 if (N <= Ncu)
                 {
                     outputString[0] = "平面外轴心受压承载力满足要求";
-                    if (ex <= ex_b && x >= 2 * a2)
+                    if (ex <= ex_b && x >= 2 * a1)
                     {
                         outputString[1] = "破坏类型：\n大偏心受压，受压钢筋屈服";
                         outputString[2] = "极限偏心距为：\ne0=" + Math.Round(e0, MathTools.Decimal) + "mm";
@@ -448,7 +448,7 @@ namespace Algorithm
             string[] outputString = new string[5];
             if (caseJudge == CalculationType.SolveN)
             {
-                if (ex <= ex_b && x >= 2 * a2)
+                if (ex <= ex_b && x >= 2 * a1)
                 {
                     outputString[0] = "破坏类型：大偏心受压，受压钢筋屈服";
                     outputString[1] = "极限承载力为：N=" + Math.Round(N, MathTools.Decimal) + "kN";
@@ -477,7 +477,7 @@ namespace Algorithm
                 if (N <= Ncu)
                 {
                     outputString[0] = "平面外轴心受压承载力满足要求";
-                    if (ex <= ex_b && x >= 2 * a2)
+                    if (ex <= ex_b && x >= 2 * a1)
                     {
                         outputString[1] = "破坏类型：大偏心受压，受压钢筋屈服";
                         outputString[2] = "极限偏心距为：e0=" + Math.Round(e0, MathTools.Decimal) + "mm";

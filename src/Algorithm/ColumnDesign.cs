@@ -20,9 +20,9 @@ namespace Algorithm
         public double b = 250;
         //高度
         public double h = 500;
-        //a1受拉侧（or靠近力矩M侧）受压钢筋合力离截面最近边的距离
+        //a1近轴力侧（受压侧）钢筋合力离截面最近边的距离
         public double a1 = 25;
-        //a2受压侧（or远离力矩M侧）受压钢筋合力离截面最近边的距离
+        //a2远轴力侧（受拉侧）钢筋合力离截面最近边的距离
         public double a2 = 25;
         //计算长度
         public double L0 = 1;
@@ -137,15 +137,16 @@ namespace Algorithm
 
         //安全系数
         public double safetyFactor = 1;
+        //考虑安全系数后的轴力γ0×N（kN），弯矩γ0×M（kN·m）
+        public double Nd;
+        public double Md;
         //内力计算过程函数
         public override void parameterCalculate()
         {
-            // The effective depth is measured to the bars on side 1, so h0 = h - a1.
-            h0 = h - a1;
-            // The load is scaled in place, so every call to calculation multiplies M and N by
-            // safetyFactor again; reset N and M before calling it a second time.
-            M *= safetyFactor;
-            N *= safetyFactor;
+            // The effective depth is measured to the tension bars As2 on side 2, so h0 = h - a2.
+            h0 = h - a2;
+            Md = M * safetyFactor;
+            Nd = N * safetyFactor;
             A = b * h;
             // Balanced relative compression depth; with beta1 = 0.8, fy2 = 300, e_cu = 0.0033 and
             // Es2 = 200000 it gives 0.8 / (1 + 300/660) ≈ 0.55.
@@ -156,13 +157,13 @@ namespace Algorithm
                 ea = d / 30;
             else
                 ea = 20;
-            // M in kN·m times 1e6 gives N·mm, and N in kN times 1000 gives N, so e0 is in mm; for
+            // Md in kN·m times 1e6 gives N·mm, and Nd in kN times 1000 gives N, so e0 is in mm; for
             // M = 100 and N = 500 it is 200 mm.
-            e0 = 1e6 * M / (1000 * N);
+            e0 = 1e6 * Md / (1000 * Nd);
             ei = e0 + ea;
-            // The curvature factor is capped at 1; fc·A is in N while N is in kN, hence the
+            // The curvature factor is capped at 1; fc·A is in N while Nd is in kN, hence the
             // division by 1000. N = 0 gives infinity, which the cap turns into 1.
-            zeta_c = 0.5 * fc * A / N / 1000;
+            zeta_c = 0.5 * fc * A / Nd / 1000;
             if (zeta_c > 1)
                 zeta_c = 1;
             // L0 is in metres, so 1000·L0/h is the slenderness ratio. At 5 or below the moment
@@ -171,13 +172,10 @@ namespace Algorithm
                 eta_s = 1;
             else
                 eta_s = 1 + 1 / (1300 * ei / h0) * (1000 * L0 / h) * (1000 * L0 / h) * zeta_c;
-            // e is measured from the axial force to the bars on side 1: the amplified eccentricity
+            // e is measured from the axial force to the bars on side 2: the amplified eccentricity
             // plus half the depth minus a2.
             e = eta_s * ei + 0.5 * h - a2;
             phi = MaterialTable.getPhiOfColumn(L0, b);
-            // Ncu uses the As1 and As2 left from the previous run, or their starting values of 1,
-            // because this runs before either area is designed.
-            Ncu = 0.9 * phi * (fc * A + fy1 * As1 + fy2 * As2);
         }
         //大偏心受压计算函数
         public void largeEccentricCalculation()
@@ -186,10 +184,10 @@ namespace Algorithm
             // As1 is found from moments about the other bars and As2 from force balance.
             x = ex_b * h0;
             As1 =
-                (1000  * N *e - alpha1 * fc * b * x * (h0 - 0.5 * x)) /
+                (1000  * Nd *e - alpha1 * fc * b * x * (h0 - 0.5 * x)) /
                 (fy1 * (h0 - a1));
             As2 =
-                (alpha1 * fc * b * x + fy1 * As1 - 1000 * N) /
+                (alpha1 * fc * b * x + fy1 * As1 - 1000 * Nd) /
                 (fy2);
         }
         //小偏心受压计算函数
@@ -199,20 +197,20 @@ namespace Algorithm
             // 250 × 500 = 250 mm², then solves for ξ.
             As2 = 0.002 * b * h;
             // This local A hides the section-area field inside this method. A and C are the
-            // coefficients of ξ² + 2Aξ + 2C = 0 for the stress σs2 = (0.8 - ξ)/(0.8 - ξb)·fy2.
+            // coefficients of ξ² + 2Aξ + 2C = 0 for the stress σs2 = (β1 - ξ)/(β1 - ξb)·fy2.
             double A = 
                 fy2 * As2 * (h0 - a1) /
-                (alpha1 * fc * b * h0 * h0 * (0.8 - ex_b)) -
+                (alpha1 * fc * b * h0 * h0 * (beta1 - ex_b)) -
                 a1 / h0;
             double C = 
-                (1000 * N * (e - h0 + a1) * (0.8 - ex_b) -
-                0.8 * fy2 * As2 * (h0 - a1)) /
-                (alpha1 * fc * b * h0 * h0 * (0.8 - ex_b));
+                (1000 * Nd * (e - h0 + a1) * (beta1 - ex_b) -
+                beta1 * fy2 * As2 * (h0 - a1)) /
+                (alpha1 * fc * b * h0 * h0 * (beta1 - ex_b));
             // Takes the positive root. A negative discriminant makes Sqrt return NaN, and that NaN
             // then carries into ex and As1.
             ex = Math.Sqrt(A * A - 2 * C) - A;
             As1 =
-                (1000 * N * e - alpha1 * fc * b * h0 * h0 * (ex - 0.5 * ex * ex)) /
+                (1000 * Nd * e - alpha1 * fc * b * h0 * h0 * (ex - 0.5 * ex * ex)) /
             (fy1 * (h0 - a1));
         }
         //主要计算函数
@@ -241,6 +239,8 @@ namespace Algorithm
                     largeEccentricCalculation();
                 }
             }
+            // Ncu takes the designed areas, each at least the 0.2 % minimum the results show.
+            Ncu = 0.9 * phi * (fc * A + fy1 * Math.Max(As1, 0.002 * b * h) + fy2 * Math.Max(As2, 0.002 * b * h));
         }
         #region 计算结果输出
         //计算输出结果
@@ -251,12 +251,12 @@ namespace Algorithm
             output[0] = "计算ζc：ζc\n=0.5×fc×A/N=";
             // Repeats the ζc test without the cap so that the text can show the uncapped value
             // before it is reduced to 1.
-            if (0.5 * fc * A / (1000 * N) <= 1)
+            if (0.5 * fc * A / (1000 * Nd) <= 1)
                 output[0] +=
                     System.Math.Round(zeta_c, MathTools.Decimal);
             else
                 output[0] +=
-                    System.Math.Round(0.5 * fc * A / (1000 * N), MathTools.Decimal) +
+                    System.Math.Round(0.5 * fc * A / (1000 * Nd), MathTools.Decimal) +
                     "＞1，取ζc=1";
             output[1] =
                 "计算ηs：ηs\n=1+1/(1300×ei/h0)×(L0/h)²×ζc=" +
@@ -319,7 +319,7 @@ namespace Algorithm
                     output[7] =
                         "As1=[N×e-α1×fc×b×h0²×(ξ-0.5×ξ²)]/[fy1×(h0-a1)]\n=" +
                         System.Math.Round(
-                            (1000 * N * e - alpha1 * fc * b * h0 * h0 * (ex - 0.5 * ex * ex)) /
+                            (1000 * Nd * e - alpha1 * fc * b * h0 * h0 * (ex - 0.5 * ex * ex)) /
                             (fy1 * (h0 - a1)), MathTools.Decimal) +
                         "mm²";
                     output[8] = "验算As1的最小配筋率：";
@@ -363,8 +363,8 @@ namespace Algorithm
             output[12] =
                 "按轴心受压构件验算出平面方向稳定性：Ncu\n=0.9×φ×(A×fc+fy1×As1)\n=" +
                 System.Math.Round(Ncu / 1000, MathTools.Decimal) + "kN";
-            // Ncu is in N, so N in kN is scaled by 1000 before the comparison.
-            if (1000 * N < Ncu)
+            // Ncu is in N, so Nd in kN is scaled by 1000 before the comparison.
+            if (1000 * Nd < Ncu)
                 output[12] += "＞N，可以";
             else
                 output[12] += "＜N，宜增大截面尺寸";
