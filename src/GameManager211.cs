@@ -182,15 +182,15 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             isCorrect = false;
         }
 
-        // The eccentric side selects which dimension becomes d: index 0 uses h, any other index
-        // uses b.
+        // The eccentric side selects which dimension becomes d: index 0 uses b, any other index
+        // uses h.
         if (items[5].selectedIndex == 0)
         {
-            designMethod.d = designMethod.h;
+            designMethod.d = designMethod.b;
         }
         else
         {
-            designMethod.d = designMethod.b;
+            designMethod.d = designMethod.h;
         }
 
 

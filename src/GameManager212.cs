@@ -121,9 +121,9 @@ public class GameManager212 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         if (!double.TryParse(items[13].value, out ccd.As1)) isCorrect = false;
         if (!double.TryParse(items[14].value, out ccd.a1)) isCorrect = false;
 
-        // Dropdown index 0 uses h as the eccentric dimension d. Any other index uses b.
-        if (items[5].selectedIndex == 0) ccd.d = ccd.h;
-        else ccd.d = ccd.b;
+        // Dropdown index 0 uses b as the eccentric dimension d. Any other index uses h.
+        if (items[5].selectedIndex == 0) ccd.d = ccd.b;
+        else ccd.d = ccd.h;
 
         // These setters are called before the custom-grade fields are read, so typed fy/Es values
         // can override what the preset filled in.

@@ -112,8 +112,8 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         if (!double.TryParse(items[11].value, out ccd.h)) isCorrect = false;
 
         // This line reads ccd.h and ccd.b, so it must run after both are parsed.
-        if (items[5].selectedIndex == 0) ccd.d = ccd.h;
-        else ccd.d = ccd.b;
+        if (items[5].selectedIndex == 0) ccd.d = ccd.b;
+        else ccd.d = ccd.h;
 
         if (!double.TryParse(items[13].value, out ccd.a2)) isCorrect = false;
         if (!double.TryParse(items[14].value, out ccd.a1)) isCorrect = false;

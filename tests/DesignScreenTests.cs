@@ -176,7 +176,7 @@ namespace Tests
             Do("type " + Row + "6/Input 200");
             Func<double, ColumnCompression> column = L0 => new ColumnCompression
             {
-                L0 = L0, e0 = 200, b = 400, h = 600, d = 600, As2 = 1256, a2 = 40, As1 = 1256, a1 = 40,
+                L0 = L0, e0 = 200, b = 400, h = 600, d = 400, As2 = 1256, a2 = 40, As1 = 1256, a1 = 40,
                 setConcreteParameter = ConcreteType.C30, setSteelBarParameter2 = SteelBarType.HRB400,
                 setSteelBarParameter1 = SteelBarType.UserDefine, fy1 = 400, Es1 = 200000,
             };
@@ -209,7 +209,7 @@ namespace Tests
             Func<double, ColumnCompression> column = L0 => new ColumnCompression
             {
                 caseJudge = ColumnCompression.CalculationType.SolveE0,
-                L0 = L0, N = 800, b = 400, h = 600, d = 400, As2 = 1256, a2 = 40, As1 = 1256, a1 = 40,
+                L0 = L0, N = 800, b = 400, h = 600, d = 600, As2 = 1256, a2 = 40, As1 = 1256, a1 = 40,
                 setConcreteParameter = ConcreteType.C30, setSteelBarParameter2 = SteelBarType.UserDefine,
                 fy2 = 360, Es2 = 200000, setSteelBarParameter1 = SteelBarType.HRB400,
             };
@@ -244,7 +244,7 @@ namespace Tests
             Do("type " + Row + "7/Input 250");
             Func<double, ColumnDesign> column = L0 => new ColumnDesign
             {
-                L0 = L0, N = 1000, M = 250, b = 400, h = 600, d = 600, a2 = 40, a1 = 40,
+                L0 = L0, N = 1000, M = 250, b = 400, h = 600, d = 400, a2 = 40, a1 = 40,
                 setConcreteParameter = ConcreteType.C30, setSteelBarParameter2 = SteelBarType.UserDefine,
                 fy2 = 360, Es2 = 200000, setSteelBarParameter1 = SteelBarType.HRB400,
             };
@@ -281,6 +281,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Issue16_Screen212_TakesTheEccentricSideForEa()
+        {
+            OpenScreen("212");
+            // h 900 eccentric: ea = 900/30 = 30 mm; b 400 eccentric: ea = 20 mm
+            Do("type " + Row + "10/Input 900");
+            Do(Calculate);
+            Assert.Contains("极限偏心距为：e0=685mm", ShortResult);
+            Do("pick " + Row + "5/Dropdown 0");
+            Do(Calculate);
+            Assert.Contains("极限偏心距为：e0=695mm", ShortResult);
+        }
+
+        [Fact]
         public void Issue15_Screen221_DesignsToTheTensionBarsAndChecksNcuWithTheDesignedAreas()
         {
             OpenScreen("221");
@@ -295,8 +308,14 @@ namespace Tests
             Do(Calculate);
             Assert.Equal("大偏心受压\nAs1=480mm²\nAs2=1367.2mm²", ShortResult);
 
-            // C60, N 6000, M 100: σs2 = (β1 - ξ)/(β1 - ξb)×fy2 with β1 = 0.78
+            // h 900 is the eccentric side: ea = 30 mm
             Do("type " + Row + "13/Input 40");
+            Do("type " + Row + "11/Input 900");
+            Do(Calculate);
+            Assert.Equal("大偏心受压\nAs1=720mm²\nAs2=1367.8mm²", ShortResult);
+
+            // C60, N 6000, M 100: σs2 = (β1 - ξ)/(β1 - ξb)×fy2 with β1 = 0.78
+            Do("type " + Row + "11/Input 600");
             Do("type " + Row + "6/Input 6000");
             Do("type " + Row + "7/Input 100");
             Do("pick " + Row + "17/Dropdown 9");
