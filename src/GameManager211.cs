@@ -232,18 +232,20 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     }
 
     /// <summary>
-    /// Relabels the section field for the chosen eccentric side. Index 0 writes the label of
-    /// items[9]; any other index writes items[10].
+    /// Relabels the section fields for the chosen eccentric side. Index 0 marks items[9]; any
+    /// other index marks items[10]; the other item gets its own label back.
     /// </summary>
     public void dropdown1Changed(int value)
     {
         if (value == 0)
         {
             StaticFunctions.setGameInputLb1Content(items[9], "截面短边(偏心边)");
+            StaticFunctions.setGameInputLb1Content(items[10], "截面长边h");
         }
         else
         {
             StaticFunctions.setGameInputLb1Content(items[10], "截面长边(偏心边)");
+            StaticFunctions.setGameInputLb1Content(items[9], "截面短边b");
         }
     }
 

@@ -145,18 +145,20 @@ public class GameManager212 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         return ccd;
     }
     /// <summary>
-    /// Index 0 relabels b (item 9) and any other index relabels h (item 10). The label on the other
-    /// item is never reset here.
+    /// Index 0 marks b (item 9) as the eccentric side and any other index h (item 10); the other
+    /// item gets its own label back.
     /// </summary>
     public void dropdown1Changed(int value)
     {
         if (value == 0)
         {
             StaticFunctions.setGameInputLb1Content(items[9], "截面短边(偏心边)");
+            StaticFunctions.setGameInputLb1Content(items[10], "截面长边h");
         }
         else
         {
             StaticFunctions.setGameInputLb1Content(items[10], "截面长边(偏心边)");
+            StaticFunctions.setGameInputLb1Content(items[9], "截面短边b");
         }
     }
     public void dropdown3Changed(int value)

@@ -137,14 +137,16 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     }
     public void dropdown1Changed(int value)
     {
-        // Index 0 relabels b (item 10) and any other index relabels h (item 11).
+        // Index 0 marks b (item 10) as the eccentric side and any other index h (item 11).
         if (value == 0)
         {
             StaticFunctions.setGameInputLb1Content(items[10], "截面短边(偏心边)");
+            StaticFunctions.setGameInputLb1Content(items[11], "截面长边h");
         }
         else
         {
             StaticFunctions.setGameInputLb1Content(items[11], "截面长边(偏心边)");
+            StaticFunctions.setGameInputLb1Content(items[10], "截面短边b");
         }
     }
     public void dropdown4Changed(int value)
