@@ -93,9 +93,32 @@ namespace Tests
         [InlineData("12.5-0-7.25", 12.5, 0, 7.25)]
         [InlineData("12-x-45", 12, 0, 45)]
         [InlineData("a--", 0, 0, 0)]
+        // a minus sign starts its part
+        [InlineData("-12--30-45", -12, -30, 45)]
         public void GetSexagesimalValues_splits_on_dashes_and_reads_unparsable_parts_as_zero(string text, double d, double m, double s)
         {
             Assert.Equal(new[] { d, m, s }, GameSceneFactory.getSexagesimalValues(text));
+        }
+    }
+
+    /// <summary>
+    /// A three-field row, saved and loaded as one dash-joined value.
+    /// </summary>
+    public class InputsRowTests : PlayerTest
+    {
+        [Fact]
+        public void Saved_negative_and_empty_fields_load_back_in_place()
+        {
+            var row = new GameInputs2(UnityEngine.Object.Instantiate(Resources.Load("Prefabs/GameItems/Inputs2")) as GameObject);
+            row.input1.text = "-12";
+            row.input2.text = string.Empty;
+            row.input3.text = "-7.5";
+            var saved = row.saveXmlElement(new System.Xml.XmlDocument().CreateElement("Item"));
+
+            row.value = "0-0-0";
+            row.loadXmlNode(saved);
+
+            Assert.Equal(new[] { "-12", string.Empty, "-7.5" }, new[] { row.input1.text, row.input2.text, row.input3.text });
         }
     }
 

@@ -57,11 +57,11 @@ namespace InterfaceClass
             {
                 return input1.text + "-" + input2.text + "-" + input3.text;
             }
-            // Needs at least three dash-separated parts, or indexing throws; a dash typed inside a
-            // field shifts every part after it.
+            // Needs at least three dash-separated parts, or indexing throws; a minus sign that
+            // starts a field stays with it.
             set
             {
-                string[] strs = value.Split('-');
+                string[] strs = StaticFunctions.splitInputsValue(value);
                 input1.text = strs[0];
                 input2.text = strs[1];
                 input3.text = strs[2];

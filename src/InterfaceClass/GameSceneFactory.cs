@@ -293,13 +293,13 @@ namespace InterfaceClass
         }
 
         /// <summary>
-        /// Splits a dash-joined triple such as "12-30-45" into {12, 30, 45}; any part that fails to
-        /// parse becomes 0, and fewer than three parts throws.
+        /// Splits a dash-joined triple such as "12-30-45" or "-12--30-45" into {12, 30, 45} or
+        /// {-12, -30, 45}; any part that fails to parse becomes 0, and fewer than three parts throws.
         /// </summary>
         public static Double[] getSexagesimalValues(string inputsValue)
         {
             Double[] values = new Double[3]; ;
-            String[] strs = inputsValue.Split('-');
+            String[] strs = StaticFunctions.splitInputsValue(inputsValue);
             for (int i = 0; i < 3; i++)
             {
                 Double.TryParse(strs[i], out values[i]);

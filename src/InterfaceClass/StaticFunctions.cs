@@ -34,6 +34,24 @@ namespace InterfaceClass
             }
         }
 
+        /// <summary>
+        /// 拆分多输入框以"-"连接的值; a part left empty by a minus sign joins the part after it, so
+        /// "-12--30-45" gives {"-12", "-30", "45"}.
+        /// </summary>
+        public static string[] splitInputsValue(string value)
+        {
+            var parts = new System.Collections.Generic.List<string>(value.Split('-'));
+            for (int i = 0; parts.Count > 3 && i < parts.Count - 1; i++)
+            {
+                if (parts[i] == string.Empty && parts[i + 1] != string.Empty)
+                {
+                    parts[i] = "-" + parts[i + 1];
+                    parts.RemoveAt(i + 1);
+                }
+            }
+            return parts.ToArray();
+        }
+
         public static void setGameInputLb1Content(GameItem item,string value)
         {
             var item11 = item as GameInput1;
