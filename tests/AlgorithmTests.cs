@@ -147,6 +147,11 @@ namespace Tests
 				k => new BeamShearDesign { safetyFactor = 1.2 / k, V = 150 * k, av = 1000 },
 				k => new BeamTwistDesign { safetyFactor = 1.2 / k, T = 20 * k, xi = 1.2 },
 				k => new ColumnDesign { safetyFactor = 1.2 / k, N = 1000 * k, M = 300 * k, b = 400, h = 600, a1 = 40, a2 = 40, L0 = 4.8 },
+				k => new ColumnCompression
+				{
+					caseJudge = ColumnCompression.CalculationType.SolveE0, safetyFactor = 1.2 / k, N = 800 * k,
+					b = 400, h = 600, a1 = 40, a2 = 40, As1 = 1256, As2 = 1256, L0 = 4.8,
+				},
 			};
 			foreach (var design in designs)
 			{

@@ -294,6 +294,16 @@ namespace Tests
         }
 
         [Fact]
+        public void Issue15_Screen212_SolvesE0ForGamma0N()
+        {
+            OpenScreen("212");
+            // γ0 1.1 with N 1000 gives the e0 of N 1100 (400.2 mm with γ0 1)
+            Do("type " + Row + "1/Input 1.1");
+            Do(Calculate);
+            Assert.Contains("极限偏心距为：e0=370.1mm", ShortResult);
+        }
+
+        [Fact]
         public void Issue15_Screen221_DesignsToTheTensionBarsAndChecksNcuWithTheDesignedAreas()
         {
             OpenScreen("221");

@@ -346,9 +346,9 @@ namespace Algorithm
                 {
                     e0 = 0;
                 }
-                // N stays in N after this branch, while the outputs at 626 compare it with Ncu,
-                // which is also in N.
-                N *= 1000;
+                // e0 is solved for γ0·N in N; N is back in kN after it, and the outputs compare
+                // γ0·1000·N with Ncu, which stays in N.
+                N *= 1000 * safetyFactor;
                 eta_s = 1;
                 solveE0();
                 ei = ea + e0;
@@ -372,6 +372,7 @@ namespace Algorithm
                         break;
                     }
                 }
+                N /= 1000 * safetyFactor;
             }
 
 
@@ -410,7 +411,7 @@ namespace Algorithm
             }
             else if(caseJudge == CalculationType.SolveE0)
             {
-                if (N <= Ncu)
+                if (1000 * safetyFactor * N <= Ncu)
                 {
                     outputString[0] = "平面外轴心受压承载力满足要求";
                     if (ex <= ex_b && x >= 2 * a1)
@@ -474,7 +475,7 @@ namespace Algorithm
             }
             else if (caseJudge == CalculationType.SolveE0)
             {
-                if (N <= Ncu)
+                if (1000 * safetyFactor * N <= Ncu)
                 {
                     outputString[0] = "平面外轴心受压承载力满足要求";
                     if (ex <= ex_b && x >= 2 * a1)
