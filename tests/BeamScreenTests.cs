@@ -227,9 +227,9 @@ namespace Tests
         }
         #endregion
 
-        #region mends
+        #region particular cases
         [Fact]
-        public void Issue7_Screen111_DetailedViewShowsTheWorking()
+        public void Screen111_DetailedViewShowsTheWorking()
         {
             OpenScreen("111");
             Type(5, "1256");
@@ -256,7 +256,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Issue11_Screen112_CapsVAtTheSectionLimitOverGamma0()
+        public void Screen112_CapsVAtTheSectionLimitOverGamma0()
         {
             OpenScreen("112");
             Type(1, "1.1");
@@ -270,7 +270,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Issue11_Screen114_IteratesBetaTAndChecksInNAndNmm()
+        public void Screen114_IteratesBetaTAndChecksInNAndNmm()
         {
             OpenScreen("114");
             Pick(4, 1, new[] { 7, 8, 9, 10, 11 }, 5, 6);
@@ -292,7 +292,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Issue15_Screen111_BalancesTwoBarGradesAndTakesBeta1OverReinforced()
+        public void Screen111_BalancesTwoBarGradesAndTakesBeta1OverReinforced()
         {
             OpenScreen("111");
             // Double, compression bars HRB400: x = (300×1520 - 360×402)/(14.3×250) = 87.07,
@@ -316,7 +316,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Issue_Screen122_OutOfRangeDecimalsResetsTheField()
+        public void Screen122_OutOfRangeDecimalsResetsTheField()
         {
             OpenScreen("122");
             Do("tap Canvas/LogoContainer/SettingsBtn");

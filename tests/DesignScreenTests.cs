@@ -7,7 +7,7 @@ namespace Tests
 {
     /// <summary>
     /// The design and column screens 123, 124, 211, 212 and 221, each reached as a menu tile does:
-    /// the form of screens.md, the dropdowns that show or hide fields, calculate, the detailed
+    /// the form of each screen, the dropdowns that show or hide fields, calculate, the detailed
     /// result and back, the return to the menu, and a field that is not a number.
     /// </summary>
     public class DesignScreenTests : PlayerTest
@@ -257,7 +257,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Issue15_Screen211_CompressionBarsBelowTwoCoversAndBeta1()
+        public void Screen211_CompressionBarsBelowTwoCoversAndBeta1()
         {
             OpenScreen("211");
             // e0 1000: x = 73.9 < 2a' = 80, the bars near the force carry 660×(1 - 0.8×40/x) in compression
@@ -281,7 +281,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Issue16_Screen212_TakesTheEccentricSideForEa()
+        public void Screen212_TakesTheEccentricSideForEa()
         {
             OpenScreen("212");
             // h 900 eccentric: ea = 900/30 = 30 mm; b 400 eccentric: ea = 20 mm
@@ -294,7 +294,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Issue15_Screen212_SolvesE0ForGamma0N()
+        public void Screen212_SolvesE0ForGamma0N()
         {
             OpenScreen("212");
             // γ0 1.1 with N 1000 gives the e0 of N 1100 (400.2 mm with γ0 1)
@@ -304,7 +304,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Issue15_Screen221_DesignsToTheTensionBarsAndChecksNcuWithTheDesignedAreas()
+        public void Screen221_DesignsToTheTensionBarsAndChecksNcuWithTheDesignedAreas()
         {
             OpenScreen("221");
             // Ncu = 0.9×0.95×(14.3×240000 + 360×480 + 360×1397.3), As1 at its 0.2 % minimum

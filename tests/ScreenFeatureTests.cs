@@ -61,7 +61,7 @@ namespace Tests
             Assert.Equal("抗扭箍筋配筋：\nAst/s=1.323mm\n抗扭纵筋配筋：\nAstL=1032.153mm²", TextAt("Canvas/MainContainer/BottomContainer/Label1"));
         }
 
-        // 123 is the screen of issue 7: its out-of-range branch reset popItems[2] and threw.
+        // On 123 the decimal-places row is popItems[1], the row that the out-of-range branch resets.
         [Theory]
         [InlineData("111", "11")]
         [InlineData("123", "-1")]
