@@ -336,32 +336,32 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             case 0:  //单筋矩形截面梁
                 {
                     //As附
-                    items[6].setAvtive(false);
+                    items[6].setActive(false);
                     //[2]受压钢筋
-                    items[15].setAvtive(false);
-                    items[16].setAvtive(false);
-                    items[17].setAvtive(false);
+                    items[15].setActive(false);
+                    items[16].setActive(false);
+                    items[17].setActive(false);
                     //a2附
-                    items[20].setAvtive(false);
+                    items[20].setActive(false);
                     break;
                 }
             case 1:  //双筋矩形截面梁
                 {
                     //As附
-                    items[6].setAvtive(true);
+                    items[6].setActive(true);
                     //[2]受压钢筋
-                    items[15].setAvtive(true);
+                    items[15].setActive(true);
                     // Switching to double reinforcement shows the custom fields again only if
                     // their dropdowns are still set to custom.
                     if (items[15].value == "自定义")
                     {
-                        items[16].setAvtive(true);
-                        items[17].setAvtive(true);
+                        items[16].setActive(true);
+                        items[17].setActive(true);
                     }
                     //a2附
                     if (items[18].value == "自定义")
                     {
-                        items[20].setAvtive(true);
+                        items[20].setActive(true);
                     }
                     break;
                 }
@@ -373,13 +373,13 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // Index 4 is the custom option in the bar type dropdown.
         if (value == 4)
         {
-            items[13].setAvtive(true);
-            items[14].setAvtive(true);
+            items[13].setActive(true);
+            items[14].setActive(true);
         }
         else
         {
-            items[13].setAvtive(false);
-            items[14].setAvtive(false);
+            items[13].setActive(false);
+            items[14].setActive(false);
         }
     }
 
@@ -387,13 +387,13 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[16].setAvtive(true);
-            items[17].setAvtive(true);
+            items[16].setActive(true);
+            items[17].setActive(true);
         }
         else
         {
-            items[16].setAvtive(false);
-            items[17].setAvtive(false);
+            items[16].setActive(false);
+            items[17].setActive(false);
         }
     }
 
@@ -403,16 +403,16 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // double-reinforced section.
         if (value == 5)
         {
-            items[19].setAvtive(true);
+            items[19].setActive(true);
             if (items[4].selectedIndex == 1)  //双筋矩形截面梁
             {
-                items[20].setAvtive(true);
+                items[20].setActive(true);
             }
         }
         else
         {
-            items[19].setAvtive(false);
-            items[20].setAvtive(false);
+            items[19].setActive(false);
+            items[20].setActive(false);
         }
     }
     #endregion

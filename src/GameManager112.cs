@@ -288,17 +288,17 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         switch (value)
         {
             case 0:     //标准
-                items[5].setAvtive(true);
-                items[6].setAvtive(true);
-                items[7].setAvtive(true);
-                items[8].setAvtive(false);
+                items[5].setActive(true);
+                items[6].setActive(true);
+                items[7].setActive(true);
+                items[8].setActive(false);
                 break;
 
             case 1:     //自定
-                items[5].setAvtive(false);
-                items[6].setAvtive(false);
-                items[7].setAvtive(false);
-                items[8].setAvtive(true);
+                items[5].setActive(false);
+                items[6].setActive(false);
+                items[7].setActive(false);
+                items[8].setActive(true);
                 break;
         }
     }
@@ -310,11 +310,11 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // the text instead, so the two must stay aligned.
         if (value == 4)
         {
-            items[16].setAvtive(true);
+            items[16].setActive(true);
         }
         else
         {
-            items[16].setAvtive(false);
+            items[16].setActive(false);
         }
     }
 
@@ -323,11 +323,11 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[18].setAvtive(true);
+            items[18].setActive(true);
         }
         else
         {
-            items[18].setAvtive(false);
+            items[18].setActive(false);
         }
     }
 
@@ -337,11 +337,11 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // The concrete list has its custom entry at index 5, one later than the bar lists.
         if (value == 5)
         {
-            items[20].setAvtive(true);
+            items[20].setActive(true);
         }
         else
         {
-            items[20].setAvtive(false);
+            items[20].setActive(false);
         }
     }
 
@@ -350,11 +350,11 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 0)
         {
-            items[24].setAvtive(true);
+            items[24].setActive(true);
         }
         else
         {
-            items[24].setAvtive(false);
+            items[24].setActive(false);
         }
     }
 

@@ -275,19 +275,19 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         switch (value)
         {
             case 0:     //标准
-                items[5].setAvtive(true);
-                items[6].setAvtive(true);
-                items[7].setAvtive(true);
-                items[8].setAvtive(false);
-                items[9].setAvtive(false);
+                items[5].setActive(true);
+                items[6].setActive(true);
+                items[7].setActive(true);
+                items[8].setActive(false);
+                items[9].setActive(false);
                 break;
 
             case 1:     //自定
-                items[5].setAvtive(false);
-                items[6].setAvtive(false);
-                items[7].setAvtive(false);
-                items[8].setAvtive(true);
-                items[9].setAvtive(true);
+                items[5].setActive(false);
+                items[6].setActive(false);
+                items[7].setActive(false);
+                items[8].setActive(true);
+                items[9].setActive(true);
                 break;
         }
     }
@@ -298,13 +298,13 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // index hides them and calculate derives them.
         if (value == 1)
         {
-            items[14].setAvtive(true);
-            items[15].setAvtive(true);
+            items[14].setActive(true);
+            items[15].setActive(true);
         }
         else
         {
-            items[14].setAvtive(false);
-            items[15].setAvtive(false);
+            items[14].setActive(false);
+            items[15].setActive(false);
         }
     }
 
@@ -313,11 +313,11 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[20].setAvtive(true);
+            items[20].setActive(true);
         }
         else
         {
-            items[20].setAvtive(false);
+            items[20].setActive(false);
         }
     }
 
@@ -326,11 +326,11 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[22].setAvtive(true);
+            items[22].setActive(true);
         }
         else
         {
-            items[22].setAvtive(false);
+            items[22].setActive(false);
         }
     }
 
@@ -339,11 +339,11 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 5)
         {
-            items[24].setAvtive(true);
+            items[24].setActive(true);
         }
         else
         {
-            items[24].setAvtive(false);
+            items[24].setActive(false);
         }
     }
 

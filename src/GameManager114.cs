@@ -225,20 +225,20 @@ public class GameManager114 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         switch (value)
         {
             case 0:
-                items[5].setAvtive(true);
-                items[6].setAvtive(true);
-                items[8].setAvtive(false);
-                items[9].setAvtive(false);
-                items[10].setAvtive(false);
-                items[11].setAvtive(false);
+                items[5].setActive(true);
+                items[6].setActive(true);
+                items[8].setActive(false);
+                items[9].setActive(false);
+                items[10].setActive(false);
+                items[11].setActive(false);
                 break;
             case 1:
-                items[5].setAvtive(false);
-                items[6].setAvtive(false);
-                items[8].setAvtive(true);
-                items[9].setAvtive(true);
-                items[10].setAvtive(true);
-                items[11].setAvtive(true);
+                items[5].setActive(false);
+                items[6].setActive(false);
+                items[8].setActive(true);
+                items[9].setActive(true);
+                items[10].setActive(true);
+                items[11].setActive(true);
                 break;
         }
     }
@@ -247,13 +247,13 @@ public class GameManager114 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 1)
         {
-            items[16].setAvtive(true);
-            items[17].setAvtive(true);
+            items[16].setActive(true);
+            items[17].setActive(true);
         }
         else
         {
-            items[16].setAvtive(false);
-            items[17].setAvtive(false);
+            items[16].setActive(false);
+            items[17].setActive(false);
         }
     }
 
@@ -261,11 +261,11 @@ public class GameManager114 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[22].setAvtive(true);
+            items[22].setActive(true);
         }
         else
         {
-            items[22].setAvtive(false);
+            items[22].setActive(false);
         }
     }
 
@@ -273,11 +273,11 @@ public class GameManager114 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[24].setAvtive(true);
+            items[24].setActive(true);
         }
         else
         {
-            items[24].setAvtive(false);
+            items[24].setActive(false);
         }
     }
 
@@ -285,11 +285,11 @@ public class GameManager114 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 5)
         {
-            items[26].setAvtive(true);
+            items[26].setActive(true);
         }
         else
         {
-            items[26].setAvtive(false);
+            items[26].setActive(false);
         }
     }
 
@@ -297,11 +297,11 @@ public class GameManager114 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 0)
         {
-            items[30].setAvtive(true);
+            items[30].setActive(true);
         }
         else
         {
-            items[30].setAvtive(false);
+            items[30].setActive(false);
         }
     }
 

@@ -169,13 +169,13 @@ public class GameManager121 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[13].setAvtive(true);
-            items[14].setAvtive(true);
+            items[13].setActive(true);
+            items[14].setActive(true);
         }
         else
         {
-            items[13].setAvtive(false);
-            items[14].setAvtive(false);
+            items[13].setActive(false);
+            items[14].setActive(false);
         }
     }
 
@@ -183,11 +183,11 @@ public class GameManager121 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 5)
         {
-            items[16].setAvtive(true);
+            items[16].setActive(true);
         }
         else
         {
-            items[16].setAvtive(false);
+            items[16].setActive(false);
         }
     }
 

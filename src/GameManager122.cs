@@ -174,25 +174,25 @@ public class GameManager122 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 	//1.荷载类型响应
 	public void dropdown1Changed(int value){
 		if (value == 0)
-			items [6].setAvtive (true);
+			items [6].setActive (true);
 		else
-			items [6].setAvtive (false);
+			items [6].setActive (false);
 	}
 	//2.箍筋类型响应
 	public void dropdown3Changed(int value){
 		// Index 4 is the custom stirrup option and must match the "自定义" test in calculate.
 		if (value == 4)
-			items [15].setAvtive (true);
+			items [15].setActive (true);
 		else
-			items [15].setAvtive (false);
+			items [15].setActive (false);
 	}
 	//3.保护层厚度
 	public void dropdown4Changed(int value){
 		// Index 5 is the custom cover option for item 17.
 		if (value == 5)
-			items [17].setAvtive (true);
+			items [17].setActive (true);
 		else
-			items [17].setAvtive (false);
+			items [17].setActive (false);
 	}
 
 

@@ -188,33 +188,33 @@ public class GameManager123 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 	public void dropdown1Changed(int value){
 		// Index 1 is the custom core section, which shows the bcor and hcor inputs.
 		if (value == 1) {
-			items [11].setAvtive (true);
-			items [12].setAvtive (true);
+			items [11].setActive (true);
+			items [12].setActive (true);
 		} else {
-			items [11].setAvtive (false);
-			items [12].setAvtive (false);
+			items [11].setActive (false);
+			items [12].setActive (false);
 		}
 	} 											
 	//2.是否自定义箍筋类型
 	public void dropdown3Changed(int value){
 		if (value == 4) 
-			items [17].setAvtive (true);
+			items [17].setActive (true);
 		else
-			items [17].setAvtive (false);
+			items [17].setActive (false);
 	}
 	//3.是否自定义纵筋类型
 	public void dropdown4Changed(int value){
 		if (value == 4) 
-			items [19].setAvtive (true);
+			items [19].setActive (true);
 		else
-			items [19].setAvtive (false);
+			items [19].setActive (false);
 	}
 	//4.是否自定义保护层厚度
 	public void dropdown5Changed(int value){
 		if (value == 5)
-			items [21].setAvtive (true);
+			items [21].setActive (true);
 		else
-			items [21].setAvtive (false);
+			items [21].setActive (false);
 	}
 
 	private void items9Ended(string valueStr){

@@ -262,11 +262,11 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 0)
         {
-            items[8].setAvtive(true);
+            items[8].setActive(true);
         }
         else
         {
-            items[8].setAvtive(false);
+            items[8].setActive(false);
         }
     }
 
@@ -274,13 +274,13 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 1)
         {
-            items[15].setAvtive(true);
-            items[16].setAvtive(true);
+            items[15].setActive(true);
+            items[16].setActive(true);
         }
         else
         {
-            items[15].setAvtive(false);
-            items[16].setAvtive(false);
+            items[15].setActive(false);
+            items[16].setActive(false);
         }
     }
 
@@ -288,11 +288,11 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[21].setAvtive(true);
+            items[21].setActive(true);
         }
         else
         {
-            items[21].setAvtive(false);
+            items[21].setActive(false);
         }
     }
 
@@ -300,11 +300,11 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[23].setAvtive(true);
+            items[23].setActive(true);
         }
         else
         {
-            items[23].setAvtive(false);
+            items[23].setActive(false);
         }
     }
 
@@ -312,11 +312,11 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 5)
         {
-            items[25].setAvtive(true);
+            items[25].setActive(true);
         }
         else
         {
-            items[25].setAvtive(false);
+            items[25].setActive(false);
         }
     }
 

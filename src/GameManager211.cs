@@ -254,13 +254,13 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[19].setAvtive(true);
-            items[20].setAvtive(true);
+            items[19].setActive(true);
+            items[20].setActive(true);
         }
         else
         {
-            items[19].setAvtive(false);
-            items[20].setAvtive(false);
+            items[19].setActive(false);
+            items[20].setActive(false);
         }
     }
 
@@ -268,13 +268,13 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         if (value == 4)
         {
-            items[22].setAvtive(true);
-            items[23].setAvtive(true);
+            items[22].setActive(true);
+            items[23].setActive(true);
         }
         else
         {
-            items[22].setAvtive(false);
-            items[23].setAvtive(false);
+            items[22].setActive(false);
+            items[23].setActive(false);
         }
     }
 

@@ -167,13 +167,13 @@ public class GameManager212 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         // that calculate checks for.
         if (value == 4)
         {
-            items[19].setAvtive(true);
-            items[20].setAvtive(true);
+            items[19].setActive(true);
+            items[20].setActive(true);
         }
         else
         {
-            items[19].setAvtive(false);
-            items[20].setAvtive(false);
+            items[19].setActive(false);
+            items[20].setActive(false);
         }
     }
     public void dropdown4Changed(int value)
@@ -181,13 +181,13 @@ public class GameManager212 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         // Same rule as dropdown3Changed, but for fy1/Es1 (items 22 and 23).
         if (value == 4)
         {
-            items[22].setAvtive(true);
-            items[23].setAvtive(true);
+            items[22].setActive(true);
+            items[23].setActive(true);
         }
         else
         {
-            items[22].setAvtive(false);
-            items[23].setAvtive(false);
+            items[22].setActive(false);
+            items[23].setActive(false);
         }
     }
 

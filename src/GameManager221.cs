@@ -154,13 +154,13 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // Index 4 is expected to be the "自定义" entry. It shows fy2/Es2 (items 19 and 20).
         if (value == 4)
         {
-            items[19].setAvtive(true);
-            items[20].setAvtive(true);
+            items[19].setActive(true);
+            items[20].setActive(true);
         }
         else
         {
-            items[19].setAvtive(false);
-            items[20].setAvtive(false);
+            items[19].setActive(false);
+            items[20].setActive(false);
         }
     }
     public void dropdown5Changed(int value)
@@ -168,13 +168,13 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // Same rule for fy1/Es1 (items 22 and 23).
         if (value == 4)
         {
-            items[22].setAvtive(true);
-            items[23].setAvtive(true);
+            items[22].setActive(true);
+            items[23].setActive(true);
         }
         else
         {
-            items[22].setAvtive(false);
-            items[23].setAvtive(false);
+            items[22].setActive(false);
+            items[23].setActive(false);
         }
     }
 

@@ -44,7 +44,7 @@ namespace InterfaceClass
 
         }
 
-        public virtual void setAvtive(bool isActive)
+        public virtual void setActive(bool isActive)
         {
             gameObject.SetActive(isActive);
         }
