@@ -99,11 +99,11 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         loadFile(SettingParas.fileName);
 
         //[dropdown1]changed
-        items[4].addListiner(dropdown1Changed);
+        items[4].addListener(dropdown1Changed);
         // Each handler shows or hides the fields that depend on its dropdown.
-        items[12].addListiner(dropdown3Changed);
-        items[15].addListiner(dropdown4Changed);
-        items[18].addListiner(dropdown5Changed);
+        items[12].addListener(dropdown3Changed);
+        items[15].addListener(dropdown4Changed);
+        items[18].addListener(dropdown5Changed);
 
         extendBtn.onClick.AddListener(extendBtnClicked);
 
@@ -112,10 +112,10 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         //[Toggle]Changed
         popItems[0].setElement(SettingParas.isShowUnit);
         // popItems[0] is the show-units toggle and popItems[1] is the decimal-places input.
-        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[0].addListener(settingsToggles1Changed);
         //[InputField]
         popItems[1].setElement(InterfaceClass.SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner(settingsInputEnded);
+        popItems[1].addListener(settingsInputEnded);
     }
     #region 删除继承
     #region IReturnCtrl

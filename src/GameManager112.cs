@@ -81,19 +81,19 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         loadFile(SettingParas.fileName);
 
         //添加item监听器 标准-自定义计箍筋面积切换
-        items[4].addListiner(dropdown1Changed);
+        items[4].addListener(dropdown1Changed);
 
         //添加item监听器 箍筋材料 - 自定义
-        items[15].addListiner(dropdown3Changed);
+        items[15].addListener(dropdown3Changed);
 
         //添加item监听器 纵向钢筋材料 - 自定义
-        items[17].addListiner(dropdown4Changed);
+        items[17].addListener(dropdown4Changed);
 
         //添加item监听器 砼类型 - 自定义
-        items[19].addListiner(dropdown5Changed);
+        items[19].addListener(dropdown5Changed);
 
         //添加item监听器 荷载类型切换
-        items[23].addListiner(dropdown6Changed);
+        items[23].addListener(dropdown6Changed);
 
         //扩大按钮
         extendBtn.onClick.AddListener(extendBtnClicked);
@@ -105,11 +105,11 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 
         //参数设置 单位开关
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[0].addListener(settingsToggles1Changed);
 
         //参数设置 小数位设置
         popItems[1].setElement(SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner(settingsInputEnded);
+        popItems[1].addListener(settingsInputEnded);
     }
 
 

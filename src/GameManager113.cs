@@ -79,22 +79,22 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         loadFile(SettingParas.fileName);
 
         //添加item监听器 标准-自定义计箍筋面积切换
-        items[4].addListiner(dropdown1Changed);
+        items[4].addListener(dropdown1Changed);
         //添加item监听器  是否有核心区
-        items[13].addListiner(dropdown2Changed);
+        items[13].addListener(dropdown2Changed);
         //截面尺寸变化时，更新核心区尺寸
-        items[11].addListiner(items12Ended);
-        items[12].addListiner(items13Ended);
+        items[11].addListener(items12Ended);
+        items[12].addListener(items13Ended);
         //核心区尺寸发生变化时，检查是否小于截面尺寸
-        items[14].addListiner(items15Ended);
-        items[15].addListiner(items16Ended);
+        items[14].addListener(items15Ended);
+        items[15].addListener(items16Ended);
 
         //添加item监听器 箍筋材料 - 自定义
-        items[19].addListiner(dropdown4Changed);
+        items[19].addListener(dropdown4Changed);
         //添加item监听器 纵向材料 - 自定义
-        items[21].addListiner(dropdown5Changed);
+        items[21].addListener(dropdown5Changed);
         //添加item监听器 砼类型 - 自定义
-        items[23].addListiner(dropdown6Changed);
+        items[23].addListener(dropdown6Changed);
 
         //扩大按钮
         extendBtn.onClick.AddListener(extendBtnClicked);
@@ -104,11 +104,11 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 
         //参数设置 单位开关
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[0].addListener(settingsToggles1Changed);
 
         //参数设置 小数位设置
         popItems[1].setElement(SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner(settingsInputEnded);
+        popItems[1].addListener(settingsInputEnded);
     }
 
 

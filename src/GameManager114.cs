@@ -85,25 +85,25 @@ public class GameManager114 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         loadFile(SettingParas.fileName); //加载文件
         // The handler names are off by one from the item indices (items14Ended listens on
         // items[13]), so match them by the index passed here, not by the name.
-        items[4].addListiner((value) => { dropdown1Changed(value); });
-        items[15].addListiner((value) => { dropdown2Changed(value); });
-        items[21].addListiner((value) => { dropdown4Changed(value); });
-        items[23].addListiner((value) => { dropdown5Changed(value); });
-        items[25].addListiner((value) => { dropdown6Changed(value); });
-        items[29].addListiner((value) => { dropdown7Changed(value); });
+        items[4].addListener((value) => { dropdown1Changed(value); });
+        items[15].addListener((value) => { dropdown2Changed(value); });
+        items[21].addListener((value) => { dropdown4Changed(value); });
+        items[23].addListener((value) => { dropdown5Changed(value); });
+        items[25].addListener((value) => { dropdown6Changed(value); });
+        items[29].addListener((value) => { dropdown7Changed(value); });
         // When corner sizing is standard, editing b or h refills the matching corner field with
         // the value minus 50.
-        items[13].addListiner((str) => { items14Ended(str); });
-        items[14].addListiner((str) => { items15Ended(str); });
-        items[16].addListiner((str) => { items17Ended(str); });
-        items[17].addListiner((str) => { items18Ended(str); });
+        items[13].addListener((str) => { items14Ended(str); });
+        items[14].addListener((str) => { items15Ended(str); });
+        items[16].addListener((str) => { items17Ended(str); });
+        items[17].addListener((str) => { items18Ended(str); });
         extendBtn.onClick.AddListener(extendBtnClicked);  //拓展按钮对象按下后响应切换事件
         //设置界面构造活动
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner((value) => { settingsToggles1Changed(value); });
+        popItems[0].addListener((value) => { settingsToggles1Changed(value); });
         popItems[1].setElement(SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner((str) => { settingsInputEnded(str); });
+        popItems[1].addListener((str) => { settingsInputEnded(str); });
     }
 
     public void returnBtnClicked() //返回按钮，返回主菜单或缩小计算结果

@@ -82,15 +82,15 @@ public class GameManager121 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // The file is loaded before listeners are attached, and loadFile calls the dropdown
         // handlers itself to set the starting visibility.
         loadFile(SettingParas.fileName); //加载文件
-        items[12].addListiner((value) => { dropdown2Changed(value); });
-        items[15].addListiner((value) => { dropdown3Changed(value); });
+        items[12].addListener((value) => { dropdown2Changed(value); });
+        items[15].addListener((value) => { dropdown3Changed(value); });
         extendBtn.onClick.AddListener(extendBtnClicked);  //拓展按钮对象按下后响应切换事件
 
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner((value) => { settingsToggles1Changed(value); });
+        popItems[0].addListener((value) => { settingsToggles1Changed(value); });
         popItems[1].setElement(SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner((str) => { settingsInputEnded(str); });
+        popItems[1].addListener((str) => { settingsInputEnded(str); });
     }
 
     public void returnBtnClicked() //返回按钮，返回主菜单或缩小计算结果

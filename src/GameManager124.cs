@@ -71,27 +71,27 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // Loading comes before the listeners are attached. loadFile then calls the visibility
         // handlers itself, so hidden and shown fields match the loaded dropdowns.
         loadFile(SettingParas.fileName);
-        items[7].addListiner(dropdown1Changed);
-        items[14].addListiner(dropdown2Changed);
-        items[20].addListiner(dropdown4Changed);
-        items[22].addListiner(dropdown5Changed);
-        items[24].addListiner(dropdown6Changed);
+        items[7].addListener(dropdown1Changed);
+        items[14].addListener(dropdown2Changed);
+        items[20].addListener(dropdown4Changed);
+        items[22].addListener(dropdown5Changed);
+        items[24].addListener(dropdown6Changed);
 
         // Handler names are offset by one from the indices they listen to. items13Ended listens to
         // items[12] (b), and items14Ended listens to items[13] (h).
-        items[12].addListiner(items13Ended);
-        items[13].addListiner(items14Ended);
-        items[15].addListiner(items16Ended);
-        items[16].addListiner(items17Ended);
-        items[28].addListiner(items29Ended);
+        items[12].addListener(items13Ended);
+        items[13].addListener(items14Ended);
+        items[15].addListener(items16Ended);
+        items[16].addListener(items17Ended);
+        items[28].addListener(items29Ended);
         extendBtn.onClick.AddListener(extendBtnClicked);
 
         //popContainer
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[0].addListener(settingsToggles1Changed);
         popItems[1].setElement(SettingParas.Decimal + "");
-        popItems[1].addListiner(settingsInputEnded);
+        popItems[1].addListener(settingsInputEnded);
     }
 
     public void returnBtnClicked()

@@ -71,17 +71,17 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // Loaded before the listeners are attached. loadFile refreshes labels and visibility
         // itself.
         loadFile(SettingParas.fileName);
-        items[5].addListiner(dropdown1Changed);
-        items[18].addListiner(dropdown3Changed);
-        items[21].addListiner(dropdown4Changed);
+        items[5].addListener(dropdown1Changed);
+        items[18].addListener(dropdown3Changed);
+        items[21].addListener(dropdown4Changed);
         extendBtn.onClick.AddListener(extendBtnClicked);
 
         //popContainer
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[0].addListener(settingsToggles1Changed);
         popItems[1].setElement(SettingParas.Decimal + "");
-        popItems[1].addListiner(settingsInputEnded);
+        popItems[1].addListener(settingsInputEnded);
     }
 
     public void returnBtnClicked()

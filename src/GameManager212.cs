@@ -57,15 +57,15 @@ public class GameManager212 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         this.loadFile(SettingParas.fileName);  //根据设置控制  
         // Listeners are attached after loadFile, so the handlers loadFile calls itself are the
         // only ones that run during loading.
-        items[5].addListiner(dropdown1Changed);
-        items[18].addListiner(dropdown3Changed);
-        items[21].addListiner(dropdown4Changed);
+        items[5].addListener(dropdown1Changed);
+        items[18].addListener(dropdown3Changed);
+        items[21].addListener(dropdown4Changed);
         extendBtn.onClick.AddListener(extendBtnClicked);
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[0].addListener(settingsToggles1Changed);
         popItems[1].setElement(SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner(settingsInputEnded);
+        popItems[1].addListener(settingsInputEnded);
     }
 
     public void returnBtnClicked()

@@ -53,17 +53,17 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         StaticFunctions.setGameInputLb1Content(items[14], "<size=40>纵筋中心到砼边距离</size><size=30>(近轴力侧)</size>");
         // An empty name skips loading and only applies the default dropdown states.
         this.loadFile(SettingParas.fileName);  //根据设置控制  
-        items[5].addListiner(dropdown1Changed);
+        items[5].addListener(dropdown1Changed);
         // Listeners are attached after loadFile, so only its explicit handler calls run during
         // loading.
-        items[18].addListiner(dropdown4Changed);
-        items[21].addListiner(dropdown5Changed);
+        items[18].addListener(dropdown4Changed);
+        items[21].addListener(dropdown5Changed);
         extendBtn.onClick.AddListener(extendBtnClicked);
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[0].addListener(settingsToggles1Changed);
         popItems[1].setElement(SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner(settingsInputEnded);
+        popItems[1].addListener(settingsInputEnded);
     }
     public void returnBtnClicked()
     {

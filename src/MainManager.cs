@@ -159,9 +159,9 @@ public class MainManager : MonoBehaviour
         createMainSceneItems();
 
         popItems = PopContainerFactory.createPopItems("Xmls/MainSceneConfig");
-        popItems[0].addListiner(popItems1Clicked);
-        popItems[1].addListiner(popItems2Clicked);
-        popItems[2].addListiner(popItems3Clicked);
+        popItems[0].addListener(popItems1Clicked);
+        popItems[1].addListener(popItems2Clicked);
+        popItems[2].addListener(popItems3Clicked);
 
         createMoreAppsContainer();
 

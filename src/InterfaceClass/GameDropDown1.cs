@@ -114,7 +114,7 @@ namespace InterfaceClass
             value = options[index];
         }
 
-        public override void addListiner(UnityAction<int> unityAction)
+        public override void addListener(UnityAction<int> unityAction)
         {
             dropdown.onValueChanged.AddListener(unityAction);
         }

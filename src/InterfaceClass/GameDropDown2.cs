@@ -66,7 +66,7 @@ namespace InterfaceClass
             value = strs[temp];
         }
 
-        public override void addListiner(UnityAction<int> unityAction)
+        public override void addListener(UnityAction<int> unityAction)
         {
             dropdown.onValueChanged.AddListener(unityAction);
         }

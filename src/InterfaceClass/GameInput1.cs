@@ -88,7 +88,7 @@ namespace InterfaceClass
         /// <summary>
         /// Fires on end of edit rather than on every keystroke.
         /// </summary>
-        public override void addListiner(UnityAction<string> unityAction)
+        public override void addListener(UnityAction<string> unityAction)
         {
             input.onEndEdit.AddListener(unityAction);
         }

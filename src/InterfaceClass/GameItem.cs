@@ -65,12 +65,12 @@ namespace InterfaceClass
             value = node.Attributes["Value"].Value;
         }
 
-        public virtual void addListiner(UnityAction<int> unityAction)
+        public virtual void addListener(UnityAction<int> unityAction)
         {
 
         }
 
-        public virtual void addListiner(UnityAction<string> unityAction)
+        public virtual void addListener(UnityAction<string> unityAction)
         {
 
         }

@@ -21,7 +21,7 @@ namespace InterfaceClass
             }
         }
 
-        public override void addListiner(UnityAction unityAction)
+        public override void addListener(UnityAction unityAction)
         {
             button.onClick.AddListener(unityAction);
         }

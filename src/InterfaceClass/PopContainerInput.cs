@@ -40,7 +40,7 @@ namespace InterfaceClass
         /// <summary>
         /// 结束输入时调用，而不是每次按键
         /// </summary>
-        public override void addListiner(UnityAction<string> unityAction)
+        public override void addListener(UnityAction<string> unityAction)
         {
             input.onEndEdit.AddListener(unityAction);
         }

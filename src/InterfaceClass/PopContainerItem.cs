@@ -7,7 +7,7 @@ namespace InterfaceClass
 {
     /// <summary>
     /// 设置容器中的一行，包装实例化后的行预制体，子物体 Label 为标签；子类把 setElement 和
-    /// addListiner 对应到自己的控件上，基类的这些方法什么也不做
+    /// addListener 对应到自己的控件上，基类的这些方法什么也不做
     /// </summary>
     public class PopContainerItem
     {
@@ -50,17 +50,17 @@ namespace InterfaceClass
 
         }
 
-        public virtual void addListiner(UnityAction unityAction)
+        public virtual void addListener(UnityAction unityAction)
         {
 
         }
 
-        public virtual void addListiner(UnityAction<bool> unityAction)
+        public virtual void addListener(UnityAction<bool> unityAction)
         {
 
         }
 
-        public virtual void addListiner(UnityAction<string> unityAction)
+        public virtual void addListener(UnityAction<string> unityAction)
         {
 
         }

@@ -29,7 +29,7 @@ namespace InterfaceClass
         /// <summary>
         /// 开关状态改变时调用
         /// </summary>
-        public override void addListiner(UnityAction<bool> unityAction)
+        public override void addListener(UnityAction<bool> unityAction)
         {
             toggle.onValueChanged.AddListener(unityAction);
         }
