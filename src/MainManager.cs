@@ -119,7 +119,7 @@ public class MainManager : MonoBehaviour
         itemAImage = StaticFunctions.getSpriteInResources("Pics/UIPics/MainSceneItemAImage");
         itemBImage = StaticFunctions.getSpriteInResources("Pics/UIPics/MainSceneItemBImage");
         itemDImage = StaticFunctions.getSpriteInResources("Pics/UIPics/MainSceneItemDImage");
-        SettingParas.loadPlayPrefs();
+        SettingParas.loadPlayerPrefs();
     }
 
     void Start()

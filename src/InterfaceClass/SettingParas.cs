@@ -85,7 +85,7 @@ namespace InterfaceClass
         public static string fileName = string.Empty;
         public static string versionName = ".v1";
 
-        public static void loadPlayPrefs()
+        public static void loadPlayerPrefs()
         {
             if (PlayerPrefs.HasKey("isSeniorAccount"))
             {
