@@ -108,7 +108,7 @@ namespace Tests
 			Assert.Equal(14.3, MaterialTable.getFcOfConcrete(c));
 			Assert.Equal(1.43, MaterialTable.getFtOfConcrete(c));
 			Assert.Equal(3.0e4, MaterialTable.getEcOfConcrete(c));
-			Assert.Equal(1.0, MaterialTable.getAlhpa1OfConcrete(c));
+			Assert.Equal(1.0, MaterialTable.getAlpha1OfConcrete(c));
 			Assert.Equal(0.8, MaterialTable.getBeta1OfConcrete(c));
 			Assert.Equal(0.0033, MaterialTable.getE_cuOfConcrete(c));
 			Assert.Equal(1.0, MaterialTable.getBetacOfConcrete(c));

@@ -70,7 +70,7 @@ namespace Algorithm
                 concreteType = value;
                 e_cu = MaterialTable.getE_cuOfConcrete(concreteType);
                 beta1 = MaterialTable.getBeta1OfConcrete(concreteType);
-                alpha1 = MaterialTable.getAlhpa1OfConcrete(concreteType);
+                alpha1 = MaterialTable.getAlpha1OfConcrete(concreteType);
                 fc = MaterialTable.getFcOfConcrete(concreteType);
             }
         }

@@ -39,7 +39,7 @@ namespace Algorithm
                 concreteType = value;
                 this.e_cu = MaterialTable.getE_cuOfConcrete(concreteType);
                 this.beta1 = MaterialTable.getBeta1OfConcrete(concreteType);
-                this.alpha1 = MaterialTable.getAlhpa1OfConcrete(concreteType);
+                this.alpha1 = MaterialTable.getAlpha1OfConcrete(concreteType);
                 this.fc = MaterialTable.getFcOfConcrete(concreteType);
             }
             get

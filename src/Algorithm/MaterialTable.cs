@@ -61,7 +61,7 @@ namespace Algorithm
 		/// <summary>
 		/// 系数α1
 		/// </summary>
-		public static double getAlhpa1OfConcrete(ConcreteType type)
+		public static double getAlpha1OfConcrete(ConcreteType type)
 		{
 			return alpha1[index(type)];
 		}

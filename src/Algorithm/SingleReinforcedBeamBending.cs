@@ -175,7 +175,7 @@ namespace Algorithm
                 this.fc = MaterialTable.getFcOfConcrete(concreteType);
                 this.ft = MaterialTable.getFtOfConcrete(concreteType);
                 this.Ec = MaterialTable.getEcOfConcrete(concreteType);
-                this.alpha1 = MaterialTable.getAlhpa1OfConcrete(concreteType);
+                this.alpha1 = MaterialTable.getAlpha1OfConcrete(concreteType);
                 this.beta1 = MaterialTable.getBeta1OfConcrete(concreteType);
                 this.e_cu = MaterialTable.getE_cuOfConcrete(concreteType);
             }

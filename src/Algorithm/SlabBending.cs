@@ -30,7 +30,7 @@ namespace Algorithm
                 fc = MaterialTable.getFcOfConcrete(concreteType);
                 ft = MaterialTable.getFtOfConcrete(concreteType);
                 Ec = MaterialTable.getEcOfConcrete(concreteType);
-                alpha1 = MaterialTable.getAlhpa1OfConcrete(concreteType);
+                alpha1 = MaterialTable.getAlpha1OfConcrete(concreteType);
                 beta1 = MaterialTable.getBeta1OfConcrete(concreteType);
                 e_cu = MaterialTable.getE_cuOfConcrete(concreteType);
             }
