@@ -250,7 +250,7 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         }
 
         //取受扭纵筋性质
-        beam.setLongitudianlBarParameter = MaterialClass.getBarType(items[21].selectedIndex);
+        beam.setLongitudinalBarParameter = MaterialClass.getBarType(items[21].selectedIndex);
         if (items[21].value == "自定义" && !double.TryParse(items[22].value, out beam.fy))
         {
             isCorrect = false;

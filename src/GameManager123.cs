@@ -165,7 +165,7 @@ public class GameManager123 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		if (items [16].value == "自定义" && !double.TryParse (items [17].value, out cls.fyv)) {
 			isCorrect = false;
 		}
-		cls.setLongitudianlBarParameter = MaterialClass.getBarType (items [18].selectedIndex);
+		cls.setLongitudinalBarParameter = MaterialClass.getBarType (items [18].selectedIndex);
 		// Longitudinal bars use their own dropdown (18) and custom field (19), separate from the
 		// stirrups.
 		if (items [18].value == "自定义" && !double.TryParse (items [19].value, out cls.fy)) {

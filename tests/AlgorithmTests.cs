@@ -215,7 +215,7 @@ namespace Tests
 		{
 			var beam = new BeamTwist { n = 2, dv = 8, s = 200, AstL = 100, b = 250, h = 500, a = 35, bcor = 200, hcor = 450 };
 			beam.setConcreteParameter = ConcreteType.C30;
-			beam.setLongitudianlBarParameter = SteelBarType.HRB335;
+			beam.setLongitudinalBarParameter = SteelBarType.HRB335;
 			beam.setStirrupParameter = SteelBarType.HRB335;
 			beam.calculation();
 

@@ -162,7 +162,7 @@ namespace Tests
                 n = 2, dv = 8, s = 100, AstL = 800, b = 250, h = 500, bcor = 200, hcor = 450, a = 25,
                 setConcreteParameter = ConcreteType.C30,
                 setStirrupParameter = SteelBarType.HRB335,
-                setLongitudianlBarParameter = SteelBarType.HRB400,
+                setLongitudinalBarParameter = SteelBarType.HRB400,
             }, "back");
         }
 

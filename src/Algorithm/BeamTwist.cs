@@ -233,7 +233,7 @@ namespace Algorithm
         /// <summary>
         /// 设置纵筋参数
         /// </summary>
-        public SteelBarType setLongitudianlBarParameter
+        public SteelBarType setLongitudinalBarParameter
         {
             get { return this.longitudinalBarType; }
             set

@@ -53,7 +53,7 @@ namespace Algorithm
                 betac = MaterialTable.getBetacOfConcrete(concreteType);
             }
         }
-        public SteelBarType setLongitudianlBarParameter
+        public SteelBarType setLongitudinalBarParameter
         {
             get { return longitudinalBarType; }
             set
