@@ -199,7 +199,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
                     SingleReinforcedBeamBending sRBB = new SingleReinforcedBeamBending();
                     // Each TryParse writes straight into the beam field, so a failed parse leaves
                     // 0 there, not any default the class sets.
-                    if (!double.TryParse(items[1].value, out sRBB.saftyFactor))
+                    if (!double.TryParse(items[1].value, out sRBB.safetyFactor))
                     {
                         isCorrect = false;
                     }
@@ -250,7 +250,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             case 1:  //双筋矩形截面梁
                 {
                     DoubleReinforcedBeamBending dRBB = new DoubleReinforcedBeamBending();
-                    if (!double.TryParse(items[1].value, out dRBB.saftyFactor))
+                    if (!double.TryParse(items[1].value, out dRBB.safetyFactor))
                     {
                         isCorrect = false;
                     }

@@ -166,7 +166,7 @@ namespace Algorithm
         /// <summary>
         /// 设计安全系数γ0
         /// </summary>
-        public double saftyFactor = 1;
+        public double safetyFactor = 1;
 
         /// <summary>
         /// 计算截面极限弯矩,kN·m
@@ -275,12 +275,12 @@ namespace Algorithm
                 x = (fy1 * As1 - fy2 * As2) / (alpha1 * fc * b);
                 calculation1 = (os1 * As1 - fy2 * As2) * (h0 - x / 2);
                 calculation2 = fy2 * As2 * (h0 - a2);
-                M = (calculation1 + calculation2) / saftyFactor / 1000000;
+                M = (calculation1 + calculation2) / safetyFactor / 1000000;
                 // When x ≤ 2·a2 the moment is taken about the compression steel centroid, giving
                 // fy1·As1·(h0−a2), and overrides the sum just computed.
                 if (x <= 2 * a2)
                 {
-                    M = fy1 * As1 * h0 * (1 - a2 / h0) / 1000000 / saftyFactor;
+                    M = fy1 * As1 * h0 * (1 - a2 / h0) / 1000000 / safetyFactor;
                     caseJudge = calculationType.ProperlyReinforcedBeamUnyielding;
                 }
             }
@@ -293,12 +293,12 @@ namespace Algorithm
                 os1 = fy1 * (x / h0 - beta1) / (ex_b - beta1);
                 calculation1 = os1 * (As1 - As2) * (h0 - x / 2);
                 calculation2 = fy2 * As2 * (h0 - a2);
-                M = (calculation1 + calculation2) / saftyFactor / 1000000;
+                M = (calculation1 + calculation2) / safetyFactor / 1000000;
                 // The x ≤ 2·a2 override also applies in the over-reinforced branch and still uses
                 // fy1 rather than os1.
                 if (x <= 2 * a2)
                 {
-                    M = fy1 * As1 * h0 * (1 - a2 / h0) / 1000000 / saftyFactor;
+                    M = fy1 * As1 * h0 * (1 - a2 / h0) / 1000000 / safetyFactor;
                     caseJudge = calculationType.OverReinforcedBeamUnyielding;
                 }
             }

@@ -155,7 +155,7 @@ namespace Algorithm
         /// <summary>
         /// 设计安全系数γ0
         /// </summary>
-        public double saftyFactor = 1;
+        public double safetyFactor = 1;
         #endregion
 
         #region 有效方法
@@ -237,7 +237,7 @@ namespace Algorithm
                 x = (1 + 2 * n * As / (b * h)) / (1 + n * As / (b * h)) * h * 0.5;
                 // Result is the cracking moment in N·mm converted to kN·m by dividing by 10^6,
                 // then reduced by γ0.
-                M = (ft * b * (h - x) * ((h - x) / 2 + 2 * x / 3) + 2 * n * ft * As * (h0 - x / 3)) / 1000000 / saftyFactor;
+                M = (ft * b * (h - x) * ((h - x) / 2 + 2 * x / 3) + 2 * n * ft * As * (h0 - x / 3)) / 1000000 / safetyFactor;
                 // Stress is reported as fy here even though the moment comes from concrete
                 // cracking.
                 os = fy;
@@ -247,7 +247,7 @@ namespace Algorithm
                 caseJudge = calculationType.ProperlyReinforcedBeam;
                 // Compression depth from force balance fy·As = α1·fc·b·x.
                 x = fy * As / (alpha1 * fc * b);
-                M = fy * As * (h0 - 0.5 * x) / 1000000 / saftyFactor;
+                M = fy * As * (h0 - 0.5 * x) / 1000000 / safetyFactor;
                 os = fy;
             }
             else
@@ -259,7 +259,7 @@ namespace Algorithm
                 // σs = fy at x/h0 = ξb and falls towards zero as x/h0 approaches beta1, so it stays
                 // below fy in this branch.
                 os = fy * (x / h0 - beta1) / (ex_b - beta1);
-                M = os * As * (h0 - 0.5 * x) / 1000000 / saftyFactor;
+                M = os * As * (h0 - 0.5 * x) / 1000000 / safetyFactor;
             }
         }
 

@@ -83,7 +83,7 @@ namespace Algorithm
         //判断配筋类型
         public calculationType caseJudge;
         //安全系数
-        public double saftyFactor = 1;
+        public double safetyFactor = 1;
         //内力计算
         public override void parameterCalculate()
         {
@@ -117,16 +117,16 @@ namespace Algorithm
                 // with n·As/(b·h).
                 x = (1 + 2 * n * As / (b * h)) /
                     (1 + n * As / (b * h)) * 0.5 * h;
-                // The moment is divided by saftyFactor, so a factor above 1 lowers the reported
+                // The moment is divided by safetyFactor, so a factor above 1 lowers the reported
                 // capacity.
-                M = (ft * b * (h - x) * ((h - x) / 2 + 2 * x / 3) + 2 * n * ft * As * (h0 - x / 3)) / 1e6 / saftyFactor;
+                M = (ft * b * (h - x) * ((h - x) / 2 + 2 * x / 3) + 2 * n * ft * As * (h0 - x / 3)) / 1e6 / safetyFactor;
                 os = fy;
             }
             else if (p < p_max)
             {
                 caseJudge = calculationType.ProperlyReinforcedBeam;
                 x = fy * As / (alpha1 * fc * b);
-                M = fy * As * (h0 - 0.5 * x) / 1e6 / saftyFactor;
+                M = fy * As * (h0 - 0.5 * x) / 1e6 / safetyFactor;
                 os = fy;
             }
             else
@@ -136,7 +136,7 @@ namespace Algorithm
                 // = β1. This x solves force balance together with that stress line.
                 x = beta1 * h0 / (1 + alpha1 * fc * b * h0 * (beta1 - ex_b) / (fy * As));
                 os = fy * (x / h0 -beta1) / (ex_b - beta1);
-                M = os * As * (h0 - 0.5 * x) / 1e6 / saftyFactor;
+                M = os * As * (h0 - 0.5 * x) / 1e6 / safetyFactor;
             }
         }
         //计算结果输出

@@ -41,7 +41,7 @@ namespace Algorithm
         public double Asb = 1;
         public double alpha = 45;
         //安全系数
-        public double saftyFactor = 1;
+        public double safetyFactor = 1;
         //混凝土等级
         public ConcreteType setConcreteParameter
         {
@@ -181,14 +181,14 @@ namespace Algorithm
                 //少箍板，不计箍筋受力
                 caseJudge = CalculationType.StirrupShortageBeam;
                 V = Vc + Vb;
-                V = V / saftyFactor;
+                V = V / safetyFactor;
             }
             else
             {
                 //适箍板
                 caseJudge = CalculationType.NormalBeam;
                 V = Vc + Vs + Vb;
-                V = V / saftyFactor;
+                V = V / safetyFactor;
                 //允许最大箍筋间距检验
                 s_max = MaterialTable.getSmaxOfBeam(h, true);
                 //若箍筋间距大于极限值，则不计箍筋受剪
@@ -196,11 +196,11 @@ namespace Algorithm
                 {
                     caseJudge = CalculationType.SShortageBeam;
                     V = Vc + Vb;
-                    V = V / saftyFactor;
+                    V = V / safetyFactor;
                 }
             }
-            if (V > Vu_max / saftyFactor)
-                V = Vu_max/saftyFactor;
+            if (V > Vu_max / safetyFactor)
+                V = Vu_max/safetyFactor;
         }
         //计算结果输出
         public override string[] resultOutput()
