@@ -51,13 +51,13 @@ namespace InterfaceClass
                 {
                     // The image starts hidden, so the first click on the help button shows it and
                     // the next click hides it again.
-                    GameObject iamge = addNewHelpImage(canvasTransform, xmlNode.Attributes["HelpImage"].Value);
+                    GameObject helpImage = addNewHelpImage(canvasTransform, xmlNode.Attributes["HelpImage"].Value);
 
                     Button helpBtn = canvasTransform.Find("LogoContainer/HelpBtn").GetComponent<Button>();
                     helpBtn.gameObject.SetActive(true);
                     helpBtn.onClick.AddListener(() =>
                     {
-                        iamge.SetActive(!iamge.activeInHierarchy);
+                        helpImage.SetActive(!helpImage.activeInHierarchy);
                     });
                     // An absent HelpUrl resets the shared value to empty, so the previous screen's
                     // link does not carry over.
@@ -179,12 +179,12 @@ namespace InterfaceClass
                 });
             }
 
-            IAutoSaveCtrl autoSaveCrtrl = GameObject.Find("GameManager").GetComponent<IAutoSaveCtrl>();
+            IAutoSaveCtrl autoSaveCtrl = GameObject.Find("GameManager").GetComponent<IAutoSaveCtrl>();
             // Autosave recovery is offered only when no named file is currently loaded, that is
             // when fileName is empty.
-            if (SettingParas.isAutoSave && autoSaveCrtrl != null && SettingParas.fileName == string.Empty)
+            if (SettingParas.isAutoSave && autoSaveCtrl != null && SettingParas.fileName == string.Empty)
             {
-                if (autoSaveCrtrl.isAutoFileExist)
+                if (autoSaveCtrl.isAutoFileExist)
                 {
                     AlertWindow alertWindow = new AlertWindow(true);
                     alertWindow.setElement("是否载入上一次编辑的数据?");
@@ -192,11 +192,11 @@ namespace InterfaceClass
                     // Confirming reloads the autosaved data; declining starts a fresh file.
                     alertWindow.addListener2(() =>
                     {
-                        autoSaveCrtrl.autoLoadFile();
+                        autoSaveCtrl.autoLoadFile();
                     });
                     alertWindow.addListener1(() =>
                     {
-                        autoSaveCrtrl.createNewFile();
+                        autoSaveCtrl.createNewFile();
                     });
                 }
             }
@@ -216,75 +216,62 @@ namespace InterfaceClass
                 clearBtn.onClick.AddListener(clearCtrl.clearBtnClicked);
             }
 
-            Transform contentTrans = GameObject.Find("Canvas").transform.Find("MainContainer/ScrollRect/Content").transform;
-            XmlNode gameItms = xmlNode.SelectSingleNode("GameItems");
+            Transform contentTrans = GameObject.Find("Canvas").transform.Find("MainContainer/ScrollRect/Content");
+            XmlNode gameItemsNode = xmlNode.SelectSingleNode("GameItems");
             // With no Spacing attribute the layout group keeps its prefab spacing; an unparsable
             // value sets spacing to 0, because TryParse zeroes its output on failure.
-            if (gameItms.Attributes["Spacing"] != null)
+            if (gameItemsNode.Attributes["Spacing"] != null)
             {
                 VerticalLayoutGroup vlayoutGroup = contentTrans.GetComponent<VerticalLayoutGroup>();
                 float spacing = 10;
-                float.TryParse(gameItms.Attributes["Spacing"].Value, out spacing);
+                float.TryParse(gameItemsNode.Attributes["Spacing"].Value, out spacing);
                 vlayoutGroup.spacing = spacing;
             }
             // Every child node must carry a Type attribute, and comments or text nodes count as
             // children too.
-            XmlNodeList xmlNodeList = gameItms.ChildNodes;
+            XmlNodeList xmlNodeList = gameItemsNode.ChildNodes;
             int count = xmlNodeList.Count;
             GameItem[] gameItems = new GameItem[count];
             for (int i = 0; i < count; i++)
             {
-                //存储node中的value
-                GameItem gameItem;
-                string str = xmlNodeList[i].Attributes["Type"].Value;
+                string type = xmlNodeList[i].Attributes["Type"].Value;
 
                 // Each Type must match a prefab name under Prefabs/GameItems; an unknown type
                 // leaves the slot null and the setElements call below fails.
-                switch (str)
+                switch (type)
                 {
                     case "Label1":
-                        gameItem = new GameLabel1(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameLabel1(addNewItem(contentTrans, type));
                         break;
                     case "Input1":
-                        gameItem = new GameInput1(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameInput1(addNewItem(contentTrans, type));
                         break;
                     case "Input2":
-                        gameItem = new GameInput2(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameInput2(addNewItem(contentTrans, type));
                         break;
                     case "Input3":
-                        gameItem = new GameInput3(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameInput3(addNewItem(contentTrans, type));
                         break;
                     case "Inputs1":
-                        gameItem = new GameInputs1(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameInputs1(addNewItem(contentTrans, type));
                         break;
                     case "Inputs2":
-                        gameItem = new GameInputs2(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameInputs2(addNewItem(contentTrans, type));
                         break;
                     case "Dropdown1":
-                        gameItem = new GameDropDown1(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameDropDown1(addNewItem(contentTrans, type));
                         break;
                     case "Dropdown2":
-                        gameItem = new GameDropDown2(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameDropDown2(addNewItem(contentTrans, type));
                         break;
                     case "Empty1":
-                        gameItem = new GameEmpty1(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameEmpty1(addNewItem(contentTrans, type));
                         break;
                     case "Empty2":
-                        gameItem = new GameEmpty2(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameEmpty2(addNewItem(contentTrans, type));
                         break;
                     case "Empty3":
-                        gameItem = new GameEmpty3(addNewItem(contentTrans, str));
-                        gameItems[i] = gameItem;
+                        gameItems[i] = new GameEmpty3(addNewItem(contentTrans, type));
                         break;
                 }
                 gameItems[i].setElements(xmlNodeList[i]);
@@ -298,11 +285,11 @@ namespace InterfaceClass
         /// </summary>
         public static Double[] getSexagesimalValues(string inputsValue)
         {
-            Double[] values = new Double[3]; ;
-            String[] strs = StaticFunctions.splitInputsValue(inputsValue);
+            Double[] values = new Double[3];
+            String[] parts = StaticFunctions.splitInputsValue(inputsValue);
             for (int i = 0; i < 3; i++)
             {
-                Double.TryParse(strs[i], out values[i]);
+                Double.TryParse(parts[i], out values[i]);
             }
             return values;
         }
