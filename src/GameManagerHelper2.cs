@@ -20,8 +20,7 @@ public class GameManagerHelper2 : MonoBehaviour, InterfaceClass.IReturnCtrl
     {
         // PicName is added to the "Pics/DataPics/" prefix. SetNativeSize then resizes the image to
         // the sprite's own pixel size.
-        var sprite = InterfaceClass.StaticFunctions.getSpriteInResources("Pics/DataPics/" + PicName);
-        image.sprite = sprite;
+        image.sprite = InterfaceClass.StaticFunctions.getSpriteInResources("Pics/DataPics/" + PicName);
         image.SetNativeSize();
 
         logoLb.text = LabelName;

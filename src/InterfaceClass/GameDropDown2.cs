@@ -41,8 +41,8 @@ namespace InterfaceClass
             label1.text = node.Attributes["Label"].Value;
             image.sprite = StaticFunctions.getSpriteInResources("Pics/UIPics/" + node.Attributes["SpriteName"].Value);
             //生成选项
-            var strs = node.Attributes["Options"].Value.Split('|');
-            foreach (var item in strs)
+            var options = node.Attributes["Options"].Value.Split('|');
+            foreach (var item in options)
             {
                 dropdown.options.Add(new Dropdown.OptionData(item));
             }
@@ -53,17 +53,17 @@ namespace InterfaceClass
             }
             else
             {
-                helpStrs = new string[strs.Length];
+                helpStrs = new string[options.Length];
             }
 
             //选择默认选项
-            var temp = 0;
+            var index = 0;
             if (node.Attributes["SelectedIndex"] != null)
             {
-                int.TryParse(node.Attributes["SelectedIndex"].Value, out temp);
+                int.TryParse(node.Attributes["SelectedIndex"].Value, out index);
             }
-            selectedIndex = temp;
-            value = strs[temp];
+            selectedIndex = index;
+            value = options[index];
         }
 
         public override void addListener(UnityAction<int> unityAction)
@@ -80,9 +80,9 @@ namespace InterfaceClass
 
         public override void loadXmlNode(XmlNode node)
         {
-            var temp = 0;
-            int.TryParse(node.Attributes["SelectedIndex"].Value, out temp);
-            selectedIndex = temp;
+            var index = 0;
+            int.TryParse(node.Attributes["SelectedIndex"].Value, out index);
+            selectedIndex = index;
             value = node.Attributes["Value"].Value;
         }
     }

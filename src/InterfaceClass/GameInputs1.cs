@@ -61,10 +61,10 @@ namespace InterfaceClass
             // starts a field stays with it.
             set
             {
-                string[] strs = StaticFunctions.splitInputsValue(value);
-                input1.text = strs[0];
-                input2.text = strs[1];
-                input3.text = strs[2];
+                string[] parts = StaticFunctions.splitInputsValue(value);
+                input1.text = parts[0];
+                input2.text = parts[1];
+                input3.text = parts[2];
             }
         }
         /// <summary>
@@ -79,10 +79,10 @@ namespace InterfaceClass
             // One InputType applies to all three fields.
             if (node.Attributes["InputType"] != null)
             {
-                string tmp = node.Attributes["InputType"].Value;
-                StaticFunctions.setInputType(input1, tmp);
-                StaticFunctions.setInputType(input2, tmp);
-                StaticFunctions.setInputType(input3, tmp);
+                string inputType = node.Attributes["InputType"].Value;
+                StaticFunctions.setInputType(input1, inputType);
+                StaticFunctions.setInputType(input2, inputType);
+                StaticFunctions.setInputType(input3, inputType);
             }
             if (node.Attributes["Text1"] != null)
             {

@@ -28,17 +28,17 @@ namespace InterfaceClass
             for (int i = 0; i < count; i++)
             {
                 // Type 与 Prefabs/PopItems 下的预制体同名
-                string str = xmlNodeList[i].Attributes["Type"].Value;
-                switch (str)
+                string type = xmlNodeList[i].Attributes["Type"].Value;
+                switch (type)
                 {
                     case "Toggle":
-                        popItems[i] = new PopContainerToggle(addNewItem(panelTransform, str));
+                        popItems[i] = new PopContainerToggle(addNewItem(panelTransform, type));
                         break;
                     case "Input":
-                        popItems[i] = new PopContainerInput(addNewItem(panelTransform, str));
+                        popItems[i] = new PopContainerInput(addNewItem(panelTransform, type));
                         break;
                     case "Button":
-                        popItems[i] = new PopContainerButton(addNewItem(panelTransform, str));
+                        popItems[i] = new PopContainerButton(addNewItem(panelTransform, type));
                         break;
                 }
                 popItems[i].setElements(xmlNodeList[i]);

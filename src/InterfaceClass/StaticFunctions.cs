@@ -10,9 +10,8 @@ namespace InterfaceClass
         /// </summary>
         public static Sprite getSpriteInResources(string url)
         {
-            var temp = (Texture2D)Resources.Load(url);
-            var sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(0.5f, 0.5f));
-            return sprite;
+            var texture = (Texture2D)Resources.Load(url);
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
 
         public static void setInputType(InputField input, string value)
@@ -54,26 +53,26 @@ namespace InterfaceClass
 
         public static void setGameInputLb1Content(GameItem item,string value)
         {
-            var item11 = item as GameInput1;
-            if (item11 != null)
+            var input1 = item as GameInput1;
+            if (input1 != null)
             {
-                item11.label1.text = value;
+                input1.label1.text = value;
             }
-            var item12 = item as GameInput2;
-            if (item12 != null)
+            var input2 = item as GameInput2;
+            if (input2 != null)
             {
-                item12.label1.text = value;
+                input2.label1.text = value;
             }
-            var item13 = item as GameInput3;
-            if (item13 != null)
+            var input3 = item as GameInput3;
+            if (input3 != null)
             {
-                item13.label1.text = value;
+                input3.label1.text = value;
             }
         }
 
         public static Sprite convertBytesToSprite(string url,ImageStyle imageStyle)
         {
-            var temp = Resources.Load(url) as TextAsset;
+            var textAsset = Resources.Load(url) as TextAsset;
             Texture2D texture=null;
             switch (imageStyle)
             {
@@ -92,9 +91,8 @@ namespace InterfaceClass
                 default:
                     break;
             }
-            texture.LoadImage(temp.bytes);
-            var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            return sprite;
+            texture.LoadImage(textAsset.bytes);
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
     }
 }
