@@ -137,28 +137,28 @@ public class GameManager121 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     private Algorithm.BasicClass calculate(out bool isCorrect)
     {
         isCorrect = true;
-        Algorithm.BeamBendingDesign bbsdg = new Algorithm.BeamBendingDesign();
-        if (!double.TryParse(items[1].value, out bbsdg.safetyFactor)) { isCorrect = false; }
-        if (!double.TryParse(items[4].value, out bbsdg.M)) { isCorrect = false; }
-        if (!double.TryParse(items[7].value, out bbsdg.b)) { isCorrect = false; }
-        if (!double.TryParse(items[8].value, out bbsdg.h)) { isCorrect = false; }
-        bbsdg.setConcreteParameter = MaterialClass.getConcreteType(items[11].selectedIndex);
+        Algorithm.BeamBendingDesign designMethod = new Algorithm.BeamBendingDesign();
+        if (!double.TryParse(items[1].value, out designMethod.safetyFactor)) { isCorrect = false; }
+        if (!double.TryParse(items[4].value, out designMethod.M)) { isCorrect = false; }
+        if (!double.TryParse(items[7].value, out designMethod.b)) { isCorrect = false; }
+        if (!double.TryParse(items[8].value, out designMethod.h)) { isCorrect = false; }
+        designMethod.setConcreteParameter = MaterialClass.getConcreteType(items[11].selectedIndex);
         // The bar table values are set first, and a custom choice then overwrites fy and Es, so
         // the custom values have to be assigned after the table entry.
-        bbsdg.setSteelBarParameter = MaterialClass.getBarType(items[12].selectedIndex);
+        designMethod.setSteelBarParameter = MaterialClass.getBarType(items[12].selectedIndex);
         if (items[12].value == "自定义")
         {
-            if (!double.TryParse(items[13].value, out bbsdg.fy)) { isCorrect = false; }
-            if (!double.TryParse(items[14].value, out bbsdg.Es)) { isCorrect = false; }
+            if (!double.TryParse(items[13].value, out designMethod.fy)) { isCorrect = false; }
+            if (!double.TryParse(items[14].value, out designMethod.Es)) { isCorrect = false; }
         }
         // The cover a comes from the table unless custom is chosen, which is option 5 as shown by
         // dropdown3Changed.
-        bbsdg.a = MaterialClass.getCInBeams(items[15].selectedIndex);
+        designMethod.a = MaterialClass.getCInBeams(items[15].selectedIndex);
         if (items[15].value == "自定义")
         {
-            if (!double.TryParse(items[16].value, out bbsdg.a)) { isCorrect = false; }
+            if (!double.TryParse(items[16].value, out designMethod.a)) { isCorrect = false; }
         }
-        return bbsdg;
+        return designMethod;
     }
 
     /// <summary>

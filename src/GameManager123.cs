@@ -236,13 +236,12 @@ public class GameManager123 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		}
 	}
 	private void items12Ended(string valueStr){
-		double h = 0;
-		Double.TryParse (items [8].value, out h);
+		double b = 0;
+		Double.TryParse (items [8].value, out b);
 		double value = 0;
 		Double.TryParse (valueStr, out value);
-		// The variable h here holds the width from item 8. The check only warns; the value is
-		// kept.
-		if (value > h) {
+		// The check only warns; the value is kept.
+		if (value > b) {
 			new AlertContainer ("输入有误\nbcor应比截面宽度b小", true);
 		}
 	}

@@ -326,11 +326,11 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     /// </summary>
     void items13Ended(string valueStr)
     {
-        var hvalue = 500.0;
-        double.TryParse(valueStr, out hvalue);
+        var bvalue = 500.0;
+        double.TryParse(valueStr, out bvalue);
         if (items[14].selectedIndex == 0)
         {
-            items[15].value = string.Empty + (hvalue - 50);
+            items[15].value = string.Empty + (bvalue - 50);
         }
     }
 
@@ -412,12 +412,12 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     /// </summary>
     void settingsInputEnded(string valueStr)
     {
-        var id = 0;
-        if (int.TryParse(valueStr, out id))
+        var value = 0;
+        if (int.TryParse(valueStr, out value))
         {
-            if (id >= 0 && id <= 10)
+            if (value >= 0 && value <= 10)
             {
-                SettingParas.Decimal = id;
+                SettingParas.Decimal = value;
                 var _ = new AlertContainer("参数设置成功", false);
             }
             else
@@ -435,14 +435,14 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     public void saveFile(string fileName)
     {
         var doc = new XmlDocument();
-        var id = DateTime.Now.ToFileTime().ToString();
-        string path = Application.persistentDataPath + "//" + currentName + "." + id + SettingParas.versionName + ".xml";
+        var date = DateTime.Now.ToFileTime().ToString();
+        string path = Application.persistentDataPath + "//" + currentName + "." + date + SettingParas.versionName + ".xml";
         var element = doc.CreateElement("SaveFile");
         element.SetAttribute("FileName", fileName);
         element.SetAttribute("Type", currentName);
         element.SetAttribute("TypeStr", m_typeStr);
         element.SetAttribute("SpriteStr", m_spriteStr);
-        element.SetAttribute("Date", id);
+        element.SetAttribute("Date", date);
         doc.AppendChild(element);
         // One Item element per item in array order; loadFile relies on this order.
         foreach (var item in items)

@@ -263,8 +263,8 @@ public class GameManager212 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         // Child nodes are matched to items by position and must be in the same order saveFile
         // wrote them. If there are more nodes than items, this throws an out-of-range error.
         XmlNodeList nodeList = xml.SelectSingleNode("SaveFile").ChildNodes;
-        int maxLength = nodeList.Count;
-        for (int i = 0; i < maxLength; i++)
+        int count = nodeList.Count;
+        for (int i = 0; i < count; i++)
         {
             items[i].loadXmlNode(nodeList[i]);
         }

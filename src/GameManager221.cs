@@ -56,8 +56,8 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         items[5].addListener(dropdown1Changed);
         // Listeners are attached after loadFile, so only its explicit handler calls run during
         // loading.
-        items[18].addListener(dropdown4Changed);
-        items[21].addListener(dropdown5Changed);
+        items[18].addListener(dropdown3Changed);
+        items[21].addListener(dropdown4Changed);
         extendBtn.onClick.AddListener(extendBtnClicked);
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
@@ -149,7 +149,7 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             StaticFunctions.setGameInputLb1Content(items[10], "截面短边b");
         }
     }
-    public void dropdown4Changed(int value)
+    public void dropdown3Changed(int value)
     {
         // Index 4 is expected to be the "自定义" entry. It shows fy2/Es2 (items 19 and 20).
         if (value == 4)
@@ -163,7 +163,7 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             items[20].setActive(false);
         }
     }
-    public void dropdown5Changed(int value)
+    public void dropdown4Changed(int value)
     {
         // Same rule for fy1/Es1 (items 22 and 23).
         if (value == 4)
@@ -235,7 +235,7 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     public void loadFile(string fileName)
     {
         // Defaults: h is the eccentric side and both custom-grade inputs are hidden.
-        if (fileName == string.Empty) { this.dropdown1Changed(1); this.dropdown4Changed(0); this.dropdown5Changed(0); return; }
+        if (fileName == string.Empty) { this.dropdown1Changed(1); this.dropdown3Changed(0); this.dropdown4Changed(0); return; }
         XmlDocument xml = new XmlDocument();
         // A null resolver stops external resources from being fetched during Load.
         xml.XmlResolver = null;
@@ -244,15 +244,15 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // Nodes map to items by position, so a file from a different layout misassigns values or
         // goes out of range.
         XmlNodeList nodeList = xml.SelectSingleNode("SaveFile").ChildNodes;
-        int maxLength = nodeList.Count;
-        for (int i = 0; i < maxLength; i++)
+        int count = nodeList.Count;
+        for (int i = 0; i < count; i++)
         {
             items[i].loadXmlNode(nodeList[i]);
         }
         // Handlers are replayed so the UI state matches the loaded selections.
         this.dropdown1Changed(items[5].selectedIndex);
-        this.dropdown4Changed(items[18].selectedIndex);
-        this.dropdown5Changed(items[21].selectedIndex);
+        this.dropdown3Changed(items[18].selectedIndex);
+        this.dropdown4Changed(items[21].selectedIndex);
         new AlertContainer("文件已加载成功", false);
     }
 
