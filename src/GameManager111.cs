@@ -152,7 +152,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         {
             // TryParse sets a field to 0 when parsing fails, and the calculation still runs with
             // that 0.
-            AlertContainer alertContt = new AlertContainer("有数据格式错误\n自动处理为正常值", true);
+            new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }
 
         //后台计算
@@ -430,7 +430,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             item.setUnitLbActive(value);
         }
 
-        AlertContainer tempAc = new AlertContainer("参数设置成功", false);
+        new AlertContainer("参数设置成功", false);
     }
 
     /// <summary>
@@ -447,11 +447,11 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             {
                 InterfaceClass.SettingParas.Decimal = value;
 
-                AlertContainer tempAc = new AlertContainer("参数设置成功", false);
+                new AlertContainer("参数设置成功", false);
             }
             else
             {
-                AlertContainer tempAc = new AlertContainer("小数位限制在0~10", true);
+                new AlertContainer("小数位限制在0~10", true);
                 popItems[1].setElement(string.Empty + InterfaceClass.SettingParas.Decimal);
             }
         }
@@ -537,7 +537,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         dropdown4Changed(items[15].selectedIndex);
         dropdown5Changed(items[18].selectedIndex);
 
-        AlertContainer temAc = new AlertContainer("文件已加载成功", false);
+        new AlertContainer("文件已加载成功", false);
     }
     #endregion
 
@@ -564,7 +564,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         //弹出数据修改警告
         if (!isCorrect)
         {
-            AlertContainer alertContt = new AlertContainer("有数据格式错误\n自动处理为正常值", true);
+            new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }
 
         //后台计算

@@ -148,7 +148,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         BasicClass beam = calculate(out isCorrect);
         if (!isCorrect)
         {
-            AlertContainer ac = new AlertContainer("有数据格式错误\n自动处理为正常值");
+            new AlertContainer("有数据格式错误\n自动处理为正常值");
         }
 
 
@@ -366,7 +366,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         {
             gi.setUnitLbActive(value);
         }
-        AlertContainer ac = new AlertContainer("参数设置成功", false);
+        new AlertContainer("参数设置成功", false);
     }
 
     //参数设置 设置小数位输入文本
@@ -380,11 +380,11 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             if (valueInt >= 0 && valueInt <= 10)
             {
                 SettingParas.Decimal = valueInt;
-                AlertContainer ac = new AlertContainer("参数设置成功", false);
+                new AlertContainer("参数设置成功", false);
             }
             else
             {
-                AlertContainer ac = new AlertContainer("小数位限制在0~10");
+                new AlertContainer("小数位限制在0~10");
                 popItems[1].setElement(SettingParas.Decimal + string.Empty);
             }
         }
@@ -464,7 +464,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         dropdown5Changed(items[19].selectedIndex);   //砼材料
         dropdown6Changed(items[23].selectedIndex);  //剪压比荷载类型
 
-        AlertContainer ac = new AlertContainer("文件已加载成功", false);
+        new AlertContainer("文件已加载成功", false);
     }
 
 
@@ -490,7 +490,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         BasicClass beam = calculate(out isCorrect);
         if (!isCorrect)
         {
-            AlertContainer ac = new AlertContainer("有数据格式错误\n自动处理为正常值");
+            new AlertContainer("有数据格式错误\n自动处理为正常值");
         }
 
 

@@ -140,7 +140,7 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         BasicClass beam = calculate(out isCorrect);
         if (!isCorrect)
         {
-            AlertContainer ac = new AlertContainer("有数据格式错误\n自动处理为正常值");
+            new AlertContainer("有数据格式错误\n自动处理为正常值");
         }
 
 
@@ -384,7 +384,7 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 
         if (bcor > b)
         {
-            AlertContainer ac = new AlertContainer("输入有误\nbcor应比截面宽度b小");
+            new AlertContainer("输入有误\nbcor应比截面宽度b小");
         }
     }
 
@@ -397,7 +397,7 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 
         if (hcor > h)
         {
-            AlertContainer ac = new AlertContainer("输入有误\nhcor应比截面高度h小");
+            new AlertContainer("输入有误\nhcor应比截面高度h小");
         }
     }
 
@@ -409,7 +409,7 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         {
             gi.setUnitLbActive(value);
         }
-        AlertContainer ac = new AlertContainer("参数设置成功", false);
+        new AlertContainer("参数设置成功", false);
     }
 
     //参数设置 设置小数位输入文本
@@ -421,11 +421,11 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             if (valueInt >= 0 && valueInt <= 10)
             {
                 SettingParas.Decimal = valueInt;
-                AlertContainer ac = new AlertContainer("参数设置成功", false);
+                new AlertContainer("参数设置成功", false);
             }
             else
             {
-                AlertContainer ac = new AlertContainer("小数位限制在0~10");
+                new AlertContainer("小数位限制在0~10");
                 popItems[1].setElement(SettingParas.Decimal + string.Empty);
             }
         }
@@ -501,7 +501,7 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         dropdown5Changed(items[21].selectedIndex);   //纵筋材料
         dropdown6Changed(items[23].selectedIndex);   //砼材料
 
-        AlertContainer ac = new AlertContainer("文件已加载成功", false);
+        new AlertContainer("文件已加载成功", false);
     }
 
 
@@ -525,7 +525,7 @@ public class GameManager113 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         BasicClass beam = calculate(out isCorrect);
         if (!isCorrect)
         {
-            AlertContainer ac = new AlertContainer("有数据格式错误\n自动处理为正常值");
+            new AlertContainer("有数据格式错误\n自动处理为正常值");
         }
 
 

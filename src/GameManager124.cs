@@ -120,7 +120,7 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         var algorithm = calculate(out isCorrect);
         if (!isCorrect)
         {
-            var _ = new AlertContainer("有数据格式错误\n自动处理为正常值", true);
+            new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }
 
         algorithm.calculation();
@@ -359,7 +359,7 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         double.TryParse(valueStr, out value);
         if (value > bvalue)
         {
-            var _ = new AlertContainer("输入有误\nbcor应比截面宽度b小", true);
+            new AlertContainer("输入有误\nbcor应比截面宽度b小", true);
         }
     }
 
@@ -374,7 +374,7 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         double.TryParse(valueStr, out value);
         if (value > hvalue)
         {
-            var _ = new AlertContainer("输入有误\nhcor应比截面高度h小", true);
+            new AlertContainer("输入有误\nhcor应比截面高度h小", true);
         }
     }
 
@@ -388,7 +388,7 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         double.TryParse(valueStr, out value);
         if (value < 1.0 || value > 1.3)
         {
-            var _ = new AlertContainer("输入有误\nξ的大小一般在1~1.3之间", true);
+            new AlertContainer("输入有误\nξ的大小一般在1~1.3之间", true);
         }
     }
 
@@ -403,7 +403,7 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             item.setUnitLbActive(value);
         }
 
-        var _ = new AlertContainer("参数设置成功", false);
+        new AlertContainer("参数设置成功", false);
     }
 
     /// <summary>
@@ -418,11 +418,11 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             if (value >= 0 && value <= 10)
             {
                 SettingParas.Decimal = value;
-                var _ = new AlertContainer("参数设置成功", false);
+                new AlertContainer("参数设置成功", false);
             }
             else
             {
-                var _ = new AlertContainer("小数位限制在0~10", true);
+                new AlertContainer("小数位限制在0~10", true);
                 popItems[1].setElement(string.Empty + SettingParas.Decimal);
             }
         }
@@ -491,7 +491,7 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         dropdown4Changed(items[20].selectedIndex);
         dropdown5Changed(items[22].selectedIndex);
         dropdown6Changed(items[24].selectedIndex);
-        var _ = new AlertContainer("文件已加载成功", false);
+        new AlertContainer("文件已加载成功", false);
     }
 
     /// <summary>
@@ -508,7 +508,7 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         var algorithm = calculate(out isCorrect);
         if (!isCorrect)
         {
-            var _ = new AlertContainer("有数据格式错误\n自动处理为正常值", true);
+            new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }
 
         algorithm.calculation();

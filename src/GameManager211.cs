@@ -109,7 +109,7 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         var algorithm = calculate(out isCorrect);
         if (!isCorrect)
         {
-            var _ = new AlertContainer("有数据格式错误\n自动处理为正常值", true);
+            new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }
 
         algorithm.calculation();
@@ -286,7 +286,7 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             item.setUnitLbActive(value);
         }
 
-        var _ = new AlertContainer("参数设置成功", false);
+        new AlertContainer("参数设置成功", false);
     }
 
     /// <summary>
@@ -300,11 +300,11 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             if (value >= 0 && value <= 10)
             {
                 SettingParas.Decimal = value;
-                var _ = new AlertContainer("参数设置成功", false);
+                new AlertContainer("参数设置成功", false);
             }
             else
             {
-                var _ = new AlertContainer("小数位限制在0~10", true);
+                new AlertContainer("小数位限制在0~10", true);
                 popItems[1].setElement(string.Empty + SettingParas.Decimal);
             }
         }
@@ -362,7 +362,7 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         dropdown1Changed(items[5].selectedIndex);
         dropdown3Changed(items[18].selectedIndex);
         dropdown4Changed(items[21].selectedIndex);
-        var _ = new AlertContainer("文件已加载成功", false);
+        new AlertContainer("文件已加载成功", false);
     }
 
     /// <summary>
@@ -380,7 +380,7 @@ public class GameManager211 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         var algorithm = calculate(out isCorrect);
         if (!isCorrect)
         {
-            var _ = new AlertContainer("有数据格式错误\n自动处理为正常值", true);
+            new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }
 
         algorithm.calculation();
