@@ -622,7 +622,7 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 
         extendBtnImage.sprite = sprites[0];
 
-        scrollRect.gameObject.SetActive(true);
+        scrollRect.SetActive(true);
         calculateBtn.SetActive(true);
 
         bigResultLb.gameObject.SetActive(false);

@@ -543,7 +543,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         extendBtnImage.sprite = sprites[0];
 
         //根据场景的不同，显示和隐藏元素
-        scrollRect.gameObject.SetActive(true);
+        scrollRect.SetActive(true);
         calculateBtn.SetActive(true);
         bigResultLb.gameObject.SetActive(false);
 

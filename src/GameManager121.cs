@@ -334,7 +334,7 @@ public class GameManager121 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         mode = SceneMode.InputData;
         extendBtnImage.sprite = sprites[0];
-        scrollRect.gameObject.SetActive(true);
+        scrollRect.SetActive(true);
         calculateBtn.SetActive(true);
         bigResultLb.gameObject.SetActive(false);
         extendBtn.onClick.RemoveListener(shrinkBtnClicked);

@@ -75,9 +75,9 @@ public class GameManager122 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		loadFile (SettingParas.fileName);
 
 		// Item 5 is the load type; index 0 shows item 6, which is read into av only in that case.
-		items [5].addListener (new UnityAction<int> (dropdown1Changed));
-		items [14].addListener(new UnityAction<int> (dropdown3Changed));
-		items [16].addListener (new UnityAction<int> (dropdown4Changed));
+		items [5].addListener (dropdown1Changed);
+		items [14].addListener(dropdown3Changed);
+		items [16].addListener (dropdown4Changed);
 
 		extendBtn.onClick.AddListener (extendBtnClicked);
 
@@ -85,9 +85,9 @@ public class GameManager122 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		//POPCONTAINER设置
 		popItems = PopContainerFactory.createPopItems (@"Xmls/" + currentName);
 		popItems [0].setElement (SettingParas.isShowUnit);
-		popItems [0].addListener (new UnityAction<bool> (settingsToggles1Changed));
+		popItems [0].addListener (settingsToggles1Changed);
 		popItems [1].setElement (SettingParas.Decimal + "");
-		popItems [1].addListener (new UnityAction<string> (settingsInputEnded));
+		popItems [1].addListener (settingsInputEnded);
 
 	}
 
@@ -343,7 +343,7 @@ public class GameManager122 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		//2.按扭图片的控制
 		extendBtnImage.sprite = sprites[0];
 		//3.子控件的控制
-		scrollRect.gameObject.SetActive(true);
+		scrollRect.SetActive(true);
 		calculateBtn.SetActive(true);
 		bigResultLb.gameObject.SetActive (false);
 		extendBtn.onClick.RemoveListener (shrinkBtnClicked);

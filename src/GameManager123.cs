@@ -67,29 +67,29 @@ public class GameManager123 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 
 		loadFile (SettingParas.fileName);
 
-		items [10].addListener (new UnityAction<int> (dropdown1Changed));
-		items [16].addListener(new UnityAction<int> (dropdown3Changed));
-		items [18].addListener (new UnityAction<int> (dropdown4Changed));
-		items[20].addListener(new UnityAction<int> (dropdown5Changed));
+		items [10].addListener (dropdown1Changed);
+		items [16].addListener(dropdown3Changed);
+		items [18].addListener (dropdown4Changed);
+		items[20].addListener(dropdown5Changed);
 
 		// Items 8 and 9 are width b and height h. When the core section is automatic, these
 		// handlers update the shown bcor and hcor.
-		items [8].addListener (new UnityAction<string> (items9Ended));
-		items [9].addListener (new UnityAction<string> (items10Ended));
+		items [8].addListener (items9Ended);
+		items [9].addListener (items10Ended);
 		// Items 11 and 12 are custom bcor and hcor, checked against b and h.
-		items [11].addListener (new UnityAction<string> (items12Ended));
-		items [12].addListener (new UnityAction<string> (items13Ended));
+		items [11].addListener (items12Ended);
+		items [12].addListener (items13Ended);
 		// Item 24 is ξ, which is only warned about and still used as entered.
-		items[24].addListener(new UnityAction<string>(items25Ended));
+		items[24].addListener(items25Ended);
 
 		extendBtn.onClick.AddListener (extendBtnClicked);
 
 		//POPCONTAINER设置
 		popItems = PopContainerFactory.createPopItems (@"Xmls/" + currentName);
 		popItems [0].setElement (SettingParas.isShowUnit);
-		popItems [0].addListener (new UnityAction<bool> (settingsToggles1Changed));
+		popItems [0].addListener (settingsToggles1Changed);
 		popItems [1].setElement (SettingParas.Decimal + "");
-		popItems [1].addListener (new UnityAction<string> (settingsInputEnded));
+		popItems [1].addListener (settingsInputEnded);
 	}
 
 	//返回按钮
@@ -403,7 +403,7 @@ public class GameManager123 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		//2.按扭图片的控制
 		extendBtnImage.sprite = sprites[0];
 		//3.子控件的控制
-		scrollRect.gameObject.SetActive(true);
+		scrollRect.SetActive(true);
 		calculateBtn.SetActive(true);
 		bigResultLb.gameObject.SetActive (false);
 		extendBtn.onClick.RemoveListener (shrinkBtnClicked);

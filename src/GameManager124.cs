@@ -556,7 +556,7 @@ public class GameManager124 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         mode = SceneMode.InputData;
         extendBtnImage.sprite = sprites[0];
-        scrollRect.gameObject.SetActive(true);
+        scrollRect.SetActive(true);
         calculateBtn.SetActive(true);
         bigResultLb.gameObject.SetActive(false);
         extendBtn.onClick.RemoveListener(shrinkBtnClicked);

@@ -319,7 +319,7 @@ public class GameManager212 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
     {
         this.mode = SceneMode.InputData;
         extendBtnImage.sprite = sprites[0];
-        scrollRect.gameObject.SetActive(true);
+        scrollRect.SetActive(true);
         calculateBtn.SetActive(true);
         bigResultLb.gameObject.SetActive(false);
         extendBtn.onClick.RemoveListener(shrinkBtnClicked);

@@ -296,7 +296,7 @@ public class GameManager221 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         this.mode = SceneMode.InputData;
         extendBtnImage.sprite = sprites[0];
-        scrollRect.gameObject.SetActive(true);
+        scrollRect.SetActive(true);
         calculateBtn.SetActive(true);
         bigResultLb.gameObject.SetActive(false);
         extendBtn.onClick.RemoveListener(shrinkBtnClicked);

@@ -132,7 +132,7 @@ public class MainManager : MonoBehaviour
         #region 获取控件引用
         var canvas = GameObject.Find("Canvas").transform;
         cover = canvas.Find("Cover").gameObject;
-        itemParent = canvas.Find("ItemParent").GetComponent<Transform>();
+        itemParent = canvas.Find("ItemParent");
         logoLb = canvas.Find("LogoContainer/Label").GetComponent<Text>();
         returnBtn = canvas.Find("LogoContainer/ReturnBtn").GetComponent<Button>();
         helpBtn = canvas.Find("LogoContainer/HelpBtn").GetComponent<Button>();
