@@ -277,7 +277,7 @@ namespace Algorithm
             if (n != 0)
             {
                 // Single-leg area π·d²/4; dv = 10 gives about 78.54 mm².
-                Asv1 = 0.7853981633974483 * dv * dv;
+                Asv1 = Math.PI / 4 * dv * dv;
                 Asv = Asv1 * n;
             }
             // Stirrup ratio ρsv = Asv/(b·s); s = 0 divides by zero.
@@ -326,12 +326,12 @@ namespace Algorithm
             {
                 this.k = 0.25;
                 // The /1000 converts N to kN.
-                this.Vu_max = 0.25 * this.betac * this.fc * this.b * this.h0 / 1000;                
+                this.Vu_max = this.k * this.betac * this.fc * this.b * this.h0 / 1000;                
             }
             else if (this.h0 / this.b >= 6)
             {
                 this.k = 0.2;
-                this.Vu_max = 0.2 * this.betac * this.fc * this.b * this.h0 / 1000;
+                this.Vu_max = this.k * this.betac * this.fc * this.b * this.h0 / 1000;
             }
             else
             {
@@ -343,7 +343,7 @@ namespace Algorithm
             this.Vs = this.fyv * Asv * this.h0 / s / 1000;
             // Angle alpha is in degrees; 45° gives sin ≈ 0.7071, so Vb = 0.8·fy·Asb·0.7071/1000
             // kN.
-            this.Vb = 0.8 * this.fy * this.Asb * Math.Sin(3.141592653589793 * alpha / 180) / 1000;
+            this.Vb = 0.8 * this.fy * this.Asb * Math.Sin(Math.PI * alpha / 180) / 1000;
 
             // Below the minimum stirrup ratio the stirrup term Vs is dropped entirely.
             if (this.psv < this.psv_min)
@@ -377,7 +377,6 @@ namespace Algorithm
         public override string[] resultOutput()
         {
             string[] str = new string[10];
-            double outPut = 0;
             //以均布荷载为主
             if (loadJudge == LoadType.DistributedLoad)
             {
@@ -392,13 +391,11 @@ namespace Algorithm
 
 
             str[1] = "计算最小配筋率：";
-            outPut = Math.Round(this.psv_min * 100, MathTools.Decimal);
-            str[1] += "ρsv,min\n=0.24×ft/fyv=" + outPut + "%";
+            str[1] += "ρsv,min\n=0.24×ft/fyv=" + Math.Round(this.psv_min * 100, MathTools.Decimal) + "%";
 
             str[2] = "计算配箍率：";
-            outPut = Math.Round(this.psv * 100, MathTools.Decimal);
             str[2] += "ρsv\n=Asv/(b×s)"
-                + "\n=n×π×d²/(4×b×s)" + "=" + outPut + "%";
+                + "\n=n×π×d²/(4×b×s)" + "=" + Math.Round(this.psv * 100, MathTools.Decimal) + "%";
 
             str[3] = "判断配筋类型：\n";
             if (this.caseJudge == BeamShear.CalculationType.StirrupShortageBeam)
@@ -452,19 +449,19 @@ namespace Algorithm
         /// <returns></returns>
         public override string[] simpleResultOutput()
         {
-            string[] s = new string[2];
+            string[] resultOut = new string[2];
             // SShortageBeam is reported as an adequately stirruped beam here; only the shortage
             // case prints differently.
             if (this.caseJudge == BeamShear.CalculationType.StirrupShortageBeam)
             {
-                s[0] = "少箍梁";
+                resultOut[0] = "少箍梁";
             }
             else
             {
-                s[0] = "适箍梁";
+                resultOut[0] = "适箍梁";
             }
-            s[1] = "受剪极限承载力为：V=" + Math.Round(this.V, MathTools.Decimal) + "kN";
-            return s;
+            resultOut[1] = "受剪极限承载力为：V=" + Math.Round(this.V, MathTools.Decimal) + "kN";
+            return resultOut;
         }
 
     }

@@ -234,12 +234,12 @@ namespace Algorithm
            {
                k = 0.25;
                // Vu_max in N from k·βc·fc·b·h0; k falls from 0.25 to 0.2 as h0/b goes from 4 to 6.
-               Vu_max = 0.25 * betac * fc * b * h0;
+               Vu_max = k * betac * fc * b * h0;
            }
            else if (h0 / b >= 6)
            {
                k = 0.2;
-               Vu_max = 0.2 * betac * fc * b * h0;
+               Vu_max = k * betac * fc * b * h0;
            }
            else
            {
@@ -271,7 +271,6 @@ namespace Algorithm
        {
            // Slot 2 is never assigned, and slot 5 only when Vc ≤ V ≤ Vu_max.
            string[] resultOut = new string[6];
-           double ftDividedbyfyv = 0;
            if (loadJudge == LoadType.DistributedLoad)
            {
                resultOut[0] = "以均布荷载为主\nαcv=0.7";
@@ -281,9 +280,8 @@ namespace Algorithm
                resultOut[0] = "以集中荷载为主\nαcv=1.75/(1+λ)=" +Math.Round(alpha_cv, MathTools.Decimal);
            }
                resultOut[1] = "计算最小配筋率：";
-           ftDividedbyfyv = Math.Round(psv_min * 100, MathTools.Decimal);
            resultOut[1] += "ρsv,min" +
-               "\n=0.24×ft/fyv=" + ftDividedbyfyv + "%";
+               "\n=0.24×ft/fyv=" + Math.Round(psv_min * 100, MathTools.Decimal) + "%";
 
            resultOut[3] = "计算混凝土抗剪承载力：Vc" +
                "\n=αcv×ft×b×h0" +

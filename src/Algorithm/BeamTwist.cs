@@ -269,7 +269,7 @@ namespace Algorithm
             // As in shear, n of zero leaves Ast1 and Ast unchanged from earlier values.
             if (n != 0)
             {
-                Ast1 = 0.7853981633974483 * dv * dv;
+                Ast1 = Math.PI / 4 * dv * dv;
                 Ast = n * Ast1;
             }
             // Strength ratio ζ = fy·AstL·s/(fyv·Ast1·ucor), clamped to [0.6, 1.7]; Ast1 of zero
@@ -421,17 +421,17 @@ namespace Algorithm
         /// <returns></returns>
         public override string[] simpleResultOutput()
         {
-            string[] s = new string[2];
+            string[] resultOut = new string[2];
             if (this.caseJudge == CalculationType.UnderReinforcedBeam)
             {
-                s[0] = "少筋梁";
+                resultOut[0] = "少筋梁";
             }
             else if (this.caseJudge == CalculationType.ProperlyReinforcedBeam)
             {
-                s[0] = "适筋梁";
+                resultOut[0] = "适筋梁";
             }
-            s[1] = "极限抗扭承载力为：T=" + Math.Round(this.T, MathTools.Decimal) + "kN·m";
-            return s;
+            resultOut[1] = "极限抗扭承载力为：T=" + Math.Round(this.T, MathTools.Decimal) + "kN·m";
+            return resultOut;
         }
         #endregion
     }

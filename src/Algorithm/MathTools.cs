@@ -100,8 +100,7 @@ namespace Algorithm
 		public static double Deg2Rad(double a, double b, double c)
 		{
 			// Here a, b and c are degrees, minutes and seconds, converted through decimal degrees.
-			double d = Sexagesimal2Decimal(a, b, c);
-			return Deg2Rad(d);
+			return Deg2Rad(Sexagesimal2Decimal(a, b, c));
 		}
 
 		/// <summary>
@@ -109,8 +108,7 @@ namespace Algorithm
 		/// </summary>
 		public static string Deg2RadStr(double a, double b, double c, bool isSimplify = false)
 		{
-			double d = Sexagesimal2Decimal(a, b, c);
-			return Deg2RadStr(d, isSimplify);
+			return Deg2RadStr(Sexagesimal2Decimal(a, b, c), isSimplify);
 		}
 
 		/// <summary>
@@ -155,11 +153,11 @@ namespace Algorithm
 		/// </summary>
 		public static double Sexagesimal2Decimal(double a, double b, double c)
 		{
-			bool flag = false; //值是否为负
+			bool isNegative = false; //值是否为负
 			if (a < 0)
 			{
 				a = -a;
-				flag = true;
+				isNegative = true;
 			}
 			else if (a == 0)
 			{
@@ -167,7 +165,7 @@ namespace Algorithm
 				// the seconds when the minutes are zero too. For example, 0, -30, 0 gives -0.5.
 				if (b < 0)
 				{
-					flag = true;
+					isNegative = true;
 					b = -b;
 					c = System.Math.Abs(c);
 				}
@@ -175,7 +173,7 @@ namespace Algorithm
 				{
 					if (c < 0)
 					{
-						flag = true;
+						isNegative = true;
 						c = -c;
 					}
 				}
@@ -192,7 +190,7 @@ namespace Algorithm
 				c = System.Math.Abs(c);
 			}
 
-			if (flag)
+			if (isNegative)
 			{
 				return -(a + b / 60 + c / 3600);
 			}
@@ -233,12 +231,12 @@ namespace Algorithm
 		/// <param name="value"> 十进制小数度</param>
 		public static int[] Decimal2Sexagesimal(double value)
 		{
-			bool flag = false; //值是否为负
+			bool isNegative = false; //值是否为负
 			// The split is done on the magnitude so that Floor truncates toward zero. The sign is
 			// put back at the end.
 			if (value < 0)
 			{
-				flag = true;
+				isNegative = true;
 				value = -value;
 			}
 
@@ -262,7 +260,7 @@ namespace Algorithm
 
 			// An int has no negative zero, so only the first nonzero part carries the minus sign.
 			// For example, -0.5 gives {0, -30, 0}.
-			if (flag)
+			if (isNegative)
 			{
 				if (sexagesimal[0] != 0)
 				{
@@ -332,8 +330,7 @@ namespace Algorithm
 		public static string FractionStr(double num)
 		{
 			// The cast truncates toward zero: 3.7 gives "1/3" and 0.5 gives "1/0".
-			int temp = (int)num;
-			return "1/" + temp;
+			return "1/" + (int)num;
 		}
 	}
 }

@@ -144,19 +144,11 @@ namespace Algorithm
         {
             string[] output = new string[8];
 
-            string tmp = null;
             output[0] = "计算截面有效高度：h0=h-a=";
-            tmp = System.Math.Round(h0, MathTools.Decimal).ToString();
-            output[0] += tmp+" mm";
-            double pmax= System.Math.Round(100 * p_max, MathTools.Decimal);
-            tmp = "计算最大配筋率：ρmax=ζb×α1×fc/fy=0.8/(1+fy/(0.0033×Es))×α1×fc/fy=";
-            output[1] = tmp+ pmax.ToString()+"%";
-            double pmin = System.Math.Round(100 * p_min, MathTools.Decimal);
-            tmp = "计算最小配筋率：ρmin=min{0.45×ft/fy,0.2%}=";
-            output[2] = tmp+pmin.ToString()+"%";
-            double p1 = System.Math.Round(100 * p, MathTools.Decimal);
-            tmp = "计算截面配筋率：ρ=As/(b×h0)=";
-            output[3] = tmp+p1.ToString()+"%";
+            output[0] += System.Math.Round(h0, MathTools.Decimal).ToString() + " mm";
+            output[1] = "计算最大配筋率：ρmax=ζb×α1×fc/fy=0.8/(1+fy/(0.0033×Es))×α1×fc/fy=" + System.Math.Round(100 * p_max, MathTools.Decimal).ToString() + "%";
+            output[2] = "计算最小配筋率：ρmin=min{0.45×ft/fy,0.2%}=" + System.Math.Round(100 * p_min, MathTools.Decimal).ToString() + "%";
+            output[3] = "计算截面配筋率：ρ=As/(b×h0)=" + System.Math.Round(100 * p, MathTools.Decimal).ToString() + "%";
             if (caseJudge == calculationType.UnderReinforcedBeam)
             {
                 output[4] = "ρ＜ρmin，为少筋板";

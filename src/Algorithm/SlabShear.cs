@@ -156,12 +156,12 @@ namespace Algorithm
             if (h0 / b <= 4)
             {
                 k = 0.25;
-                Vu_max = 0.25 * betac * fc * b * h0 / 1000;
+                Vu_max = k * betac * fc * b * h0 / 1000;
             }
             else if (h0 / b >= 6)
             {
                 k = 0.2;
-                Vu_max = 0.2 * betac * fc * b * h0 / 1000;
+                Vu_max = k * betac * fc * b * h0 / 1000;
             }
             else
             {
@@ -206,7 +206,6 @@ namespace Algorithm
         public override string[] resultOutput()
         {
             string[] output = new string[10];
-            double tmp = 0;
             if (loadJudge == LoadType.DistributedLoad)
             {
                 output[0] = "以均布荷载为主，αcv=0.7";
@@ -217,13 +216,11 @@ namespace Algorithm
                 output[0] += System.Math.Round(alpha_cv, MathTools.Decimal);
             }
             output[1] = "计算最小配筋率：";
-            tmp = System.Math.Round(psv_min * 100, MathTools.Decimal);
-            output[1] += "ρsv,min=0.24×ft/fyv=" + tmp + "%";
+            output[1] += "ρsv,min=0.24×ft/fyv=" + System.Math.Round(psv_min * 100, MathTools.Decimal) + "%";
             output[2] = "计算配箍率：";
-            tmp= System.Math.Round(psv * 100, MathTools.Decimal);
             // Because SShortageBeam is not the stirrup-shortage case, the text calls it properly
             // stirruped and explains the dropped stirrup share in slots 6 and 7.
-            output[2] += "ρsv=Asv/(b×s)=n×π×d²/(4×b×s)=" + tmp+"%";
+            output[2] += "ρsv=Asv/(b×s)=n×π×d²/(4×b×s)=" + System.Math.Round(psv * 100, MathTools.Decimal) + "%";
 
             output[3] = "判断配筋类型：";
             if (caseJudge == CalculationType.StirrupShortageBeam)
