@@ -165,21 +165,21 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 
         // Result lines are joined with single newlines. The capacity of 100 is only a starting
         // size.
-        StringBuilder tempSb = new StringBuilder(100);
+        StringBuilder sb = new StringBuilder(100);
 
         for (int i = 0; i < strs.Length; i++)
         {
             if (i != 0)
             {
-                tempSb.Append("\n");
+                sb.Append("\n");
             }
-            tempSb.Append(strs[i]);
+            sb.Append(strs[i]);
         }
 
         // Clearing the label first makes DOText type the text out from empty over 1 second. The
         // true argument turns on rich text.
         resultLb.text = string.Empty;
-        resultLb.DOText(tempSb.ToString(), 1, true);
+        resultLb.DOText(sb.ToString(), 1, true);
     }
 
     /// <summary>
@@ -575,37 +575,37 @@ public class GameManager111 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         //简易结果
         string[] strs = rectangleBending.simpleResultOutput();
 
-        StringBuilder tempSb = new StringBuilder(100);
+        StringBuilder sb = new StringBuilder(100);
 
         for (int i = 0; i < strs.Length; i++)
         {
             if (i != 0)
             {
-                tempSb.Append("\n");
+                sb.Append("\n");
             }
-            tempSb.Append(strs[i]);
+            sb.Append(strs[i]);
         }
 
         resultLb.text = string.Empty;
-        resultLb.DOText(tempSb.ToString(), 1, true);
+        resultLb.DOText(sb.ToString(), 1, true);
 
         //详细结果
         strs = rectangleBending.resultOutput();
 
-        tempSb = new StringBuilder(100);
+        sb = new StringBuilder(100);
 
         for (int i = 0; i < strs.Length; i++)
         {
             if (i != 0)
             {
-                tempSb.Append("\n\n");
+                sb.Append("\n\n");
             }
-            tempSb.Append(strs[i]);
+            sb.Append(strs[i]);
         }
 
         bigResultLb.text = string.Empty;
         // The larger text types out over 2 seconds instead of 1.
-        bigResultLb.DOText(tempSb.ToString(), 2, true);
+        bigResultLb.DOText(sb.ToString(), 2, true);
 
         // The listener is swapped so the same button switches between the two views.
         extendBtn.onClick.RemoveListener(extendBtnClicked);

@@ -265,7 +265,7 @@ namespace Algorithm
             //参数计算
             parameterCalculate();
 
-            double calculation1, calculation2;
+            double concreteMoment, compressionBarMoment;
             //判断梁类型，首先判断是否为超筋梁，之后判断受压钢筋是否屈服
             if (p < p_max)
             {
@@ -273,9 +273,9 @@ namespace Algorithm
                 os1 = fy1;
                 // Depth from net tension force fy1·As1−fy2·As2 balanced by the concrete block.
                 x = (fy1 * As1 - fy2 * As2) / (alpha1 * fc * b);
-                calculation1 = (os1 * As1 - fy2 * As2) * (h0 - x / 2);
-                calculation2 = fy2 * As2 * (h0 - a2);
-                M = (calculation1 + calculation2) / safetyFactor / 1000000;
+                concreteMoment = (os1 * As1 - fy2 * As2) * (h0 - x / 2);
+                compressionBarMoment = fy2 * As2 * (h0 - a2);
+                M = (concreteMoment + compressionBarMoment) / safetyFactor / 1000000;
                 // When x ≤ 2·a2 the moment is taken about the compression steel centroid, giving
                 // fy1·As1·(h0−a2), and overrides the sum just computed.
                 if (x <= 2 * a2)
@@ -291,9 +291,9 @@ namespace Algorithm
                 // applied to the net area As1−As2.
                 x = beta1 * h0 / (1 + alpha1 * fc * b * h0 * (beta1 - ex_b) / (fy1 * (As1 - As2)));
                 os1 = fy1 * (x / h0 - beta1) / (ex_b - beta1);
-                calculation1 = os1 * (As1 - As2) * (h0 - x / 2);
-                calculation2 = fy2 * As2 * (h0 - a2);
-                M = (calculation1 + calculation2) / safetyFactor / 1000000;
+                concreteMoment = os1 * (As1 - As2) * (h0 - x / 2);
+                compressionBarMoment = fy2 * As2 * (h0 - a2);
+                M = (concreteMoment + compressionBarMoment) / safetyFactor / 1000000;
                 // The x ≤ 2·a2 override also applies in the over-reinforced branch and still uses
                 // fy1 rather than os1.
                 if (x <= 2 * a2)

@@ -136,16 +136,16 @@ namespace Algorithm
             else if (loadJudge == LoadType.PointLoad)
                 alpha_cv = 1.75 / (1 + lambda);
             //截面高度影响系数
-            double h0_for_kappa;
+            double h0_for_beta_h;
             // h0 is held to 800..2000 mm, so βh = (800/h0)^0.25 lies between 1 and about 0.795;
             // for slabs with h0 under 800 it is always 1.
             if (h0 < 800)
-                h0_for_kappa = 800;
+                h0_for_beta_h = 800;
             else if (h0 > 2000)
-                h0_for_kappa = 2000;
+                h0_for_beta_h = 2000;
             else
-                h0_for_kappa = h0;
-            beta_h = Math.Sqrt(Math.Sqrt(800 / h0_for_kappa));
+                h0_for_beta_h = h0;
+            beta_h = Math.Sqrt(Math.Sqrt(800 / h0_for_beta_h));
         }
         //计算过程
         public override void calculation()
