@@ -334,7 +334,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     //item 列表下拉框变化触发
     public void dropdown5Changed(int value)
     {
-        // The concrete list has its custom entry at index 5, one later than the bar lists.
+        // The cover list has its custom entry at index 5, one later than the bar lists.
         if (value == 5)
         {
             items[20].setActive(true);
